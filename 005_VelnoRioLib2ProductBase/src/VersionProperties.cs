@@ -113,7 +113,7 @@ namespace VelnoRio.Lib2.ProductBase
         /// <summary>
         /// Verifica se la versione è vuota
         /// </summary>
-        [NotSaveableAttributesAttribute()]
+        [NotSaveableAttributes()]
         public bool IsEmpty
         {
             get
@@ -130,7 +130,7 @@ namespace VelnoRio.Lib2.ProductBase
         /// Rappresenta la versione corrente
         /// </summary>
         [XmlIgnore]
-        [NotSaveableAttributesAttribute()]
+        [NotSaveableAttributes()]
         public Version ReleaseVersion
         {
             get
@@ -191,7 +191,7 @@ namespace VelnoRio.Lib2.ProductBase
         /// Rappresenta la versione distribuita
         /// </summary>
         [XmlIgnore]
-        [NotSaveableAttributesAttribute()]
+        [NotSaveableAttributes()]
         public Version FreeUpgradeFromVersion
         {
             get
@@ -240,7 +240,7 @@ namespace VelnoRio.Lib2.ProductBase
         /// Urls is XmlIgnore, so XmlSerializer reads and writes the download links through this
         /// array.
         /// </summary>
-        [NotSaveableAttributesAttribute()]
+        [NotSaveableAttributes()]
         public VersionUrl[] UrlsToArray
         {
             get

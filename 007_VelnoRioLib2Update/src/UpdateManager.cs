@@ -2,7 +2,7 @@ using System;
 using System.Web.Services;
 using System.Net;
 using System.Net.Sockets;
-using Vallerio.Lib2.AppSettings;
+using Vallerio.AppSettings;
 using VelnoRio.Lib2.ProductInfo;
 using VelnoRio.Lib2.ProductBase;
 using VelnoRio.Lib2.Update.ZENMETIX.WSSupport;

@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 
 namespace VelnoRio.Lib2.Utilities {
-    public interface INameComparer {
-        string NameToCompare { get; }
-    }
-
     /// <summary>
     /// Makes unique names by checking them against a list of items. The list must be set, through
     /// the constructor or AddListToCompareTo, before GetName or ExistName is called, otherwise the

@@ -4,8 +4,6 @@ using System.Text;
 
 namespace VelnoRio.Lib2.Utilities {
 
-    public enum TextModes { Text, Title, Both }
-
     public class MessageListItem {
         private MessageListType type;
         private string title = string.Empty;

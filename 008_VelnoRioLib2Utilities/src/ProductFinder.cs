@@ -105,5 +105,26 @@ namespace VelnoRio.Lib2.Utilities
                 return string.Empty;
             }
         }
+        /// <summary>
+        /// Products listed in the native registry
+        /// </summary>
+        /// <returns></returns>
+        private static string[] SearchNativeRegistryProducts()
+        {
+            return SearchRegistryProducts(@"SOFTWARE\ZENMETIX-Renririx");
+        }
+        /// <summary>
+        /// Products listed in the wow6432 registry
+        /// </summary>
+        /// <returns></returns>
+        private static string[] SearchWow6432NodeRegistryProducts()
+        {
+            return SearchRegistryProducts(@"SOFTWARE\Wow6432Node\ZENMETIX-Renririx");
+        }
+        private static string[] SearchRegistryProducts(string keyName)
+        {
+            using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(keyName))
+                return rk == null ? new string[0] : rk.GetSubKeyNames();
+        }
     }
 }

@@ -3,7 +3,7 @@ using VelnoRio.Lib2.Controls;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.IO;
-using Vallerio.Lib2.AppSettings;
+using Vallerio.AppSettings;
 using VelnoRio.LicenseCenter.Properties;
 
 

@@ -1,0 +1,11 @@
+using System.IO;
+using Xunit;
+
+namespace VelnoRio.Tests
+{
+    public class ZipHelperTests
+    {
+        [Fact]
+        public void Smoke() { Assert.True(true); }
+    }
+}
