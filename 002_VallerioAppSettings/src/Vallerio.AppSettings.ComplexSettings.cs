@@ -1137,9 +1137,9 @@ namespace Vallerio.AppSettings
                     string sTmp = value;
                     string[] arrString;
                     // Without an index, the text is split on every comma and each part is trimmed,
-                    // e.g. "1, 2, 3" becomes {1, 2, 3}. An empty value becomes a single empty
-                    // part, which XmlConvert rejects for numeric types.
-                    string[] Parts = sTmp.Split(new char[]
+                    // e.g. "1, 2, 3" becomes {1, 2, 3}. An empty value, as Write saves an
+                    // empty array, becomes an empty array.
+                    string[] Parts = sTmp.Length == 0 ? new string[0] : sTmp.Split(new char[]
 					{
 						','
 					});

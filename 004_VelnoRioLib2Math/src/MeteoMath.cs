@@ -289,7 +289,7 @@ namespace VelnoRio.Lib2.Math
 
             // Zero humidity skips the vapour correction entirely.
             if (humidity > 0)
-                part2 = 1 * HumidityCorrection(currentTempC, elevationM, humidity);
+                part2 = 9.0 / 5.0 * HumidityCorrection(currentTempC, elevationM, humidity);
             else
                 part2 = 0.0;
 
