@@ -44,9 +44,14 @@ namespace VelnoRio.Tests
         [Fact]
         public void FormatsDownloadSize()
         {
+            CultureInfo culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-            Assert.Equal("512.00 KB", VersionUrl.GetDimension(524288));
-            Assert.Equal("3.50 MB", VersionUrl.GetDimension(3670016));
+            try
+            {
+                Assert.Equal("512.00 KB", VersionUrl.GetDimension(524288));
+                Assert.Equal("3.50 MB", VersionUrl.GetDimension(3670016));
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     }
 }

@@ -15,6 +15,10 @@ namespace VelnoRio.Tests
             var fromAsm = new ProductInfo(typeof(ProductInfoTests));
             Assert.Equal(new[] { "TestProduct", "1.2.3.4", "check" }, new[] { fromAsm.ProductKey, fromAsm.Version, fromAsm.AutoCheck });
 
+            var byAsm = new ProductInfo(typeof(ProductInfo).Assembly); // what new ProductInfo() does for a program without attributes
+            Assert.Equal("VelnoRio.Lib2.ProductInfo", byAsm.ProductKey);
+            Assert.Equal(new ProductInfo(byAsm.ProductKey, byAsm.Version).AutoCheck, byAsm.AutoCheck);
+
             // AutoCheck is the Base64 SHA-1 of "key.version"
             var given = new ProductInfo("Abc", "1.0");
             Assert.Equal("Rrrb2StuuU/Zlax6c6PJcNjrUuE=", given.AutoCheck);
@@ -23,9 +27,8 @@ namespace VelnoRio.Tests
             string path = unique.CommonDataPath;
             try
             {
-                Assert.True(Directory.Exists(path));
-                Assert.Equal(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "ZENMETIX-Renririx"),
-                    Path.GetDirectoryName(path.Replace('\\', Path.DirectorySeparatorChar)));
+                string common = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+                Assert.True(Directory.Exists(Path.Combine(common, "ZENMETIX-Renririx", unique.ProductKey)));
             }
             finally { Directory.Delete(path); }
         }

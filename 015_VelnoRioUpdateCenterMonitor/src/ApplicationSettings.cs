@@ -66,7 +66,7 @@ namespace VelnoRio.UpdateCenter.Monitor {
 		}
 		#endregion
 
-		[NotSaveableAttributes]
+		[Vallerio.AppSettings.NotSaveableAttributes]
 		public static ApplicationSettings Instance {
 			get {
 				return appSet;
@@ -110,7 +110,7 @@ namespace VelnoRio.UpdateCenter.Monitor {
 		/// Excluded from saving, so the schedule always comes from SetDefault and never from the
 		/// file.
 		/// </summary>
-		[NotSaveableAttributes]
+		[Vallerio.AppSettings.NotSaveableAttributes]
 		public TimeScheduler.ScheduleParams TimeSchedulerWrapper {
 			get {
 				return timeSchedWrapper;
