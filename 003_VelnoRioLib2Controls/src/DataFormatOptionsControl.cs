@@ -124,33 +124,33 @@ namespace VelnoRio.Lib2.Controls
             tbCustomDateFormat.Text = string.Empty;
             switch (df)
             {
-                case DateFormats.LocalFormat:
+                case DateFormats.Local:
                     {
                         tbCustomDateFormat.Text = DataFormatOptions.GetLocalDateTimeFormat();
                         break;
                     }
-                case DateFormats.CustomFormat:
+                case DateFormats.Custom:
                     {
                         tbCustomDateFormat.Enabled = true;
                         tbCustomDateFormat.Text = customVal;
                         break;
                     }
-                case DateFormats.FormatGGMMYYHHmmss:
+                case DateFormats.DMY:
                     {
                         tbCustomDateFormat.Text = "dd/MM/yyyy HH.mm.ss";
                         break;
                     }
-                case DateFormats.FormatYYMMGGHHmmss:
+                case DateFormats.ISO_8601:
                     {
                         tbCustomDateFormat.Text = "yyyy-MM-ddTHH.mm.ss";
                         break;
                     }
-                case DateFormats.FormatMMGGYYHHmmss:
+                case DateFormats.MDY:
                     {
                         tbCustomDateFormat.Text = "MM/dd/yyyy HH.mm.ss";
                         break;
                     }
-                case DateFormats.FormatYYMMGGHHmmss2:
+                case DateFormats.YMD:
                     {
                         tbCustomDateFormat.Text = "yyyy/MM/dd HH.mm.ss";
                         break;

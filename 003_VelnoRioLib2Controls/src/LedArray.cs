@@ -150,8 +150,8 @@ namespace VelnoRio.Lib2.Controls
       // The 2-pixel margin matches the paint origin, and each index is capped at its last cell, so
       // the slack at the right or bottom edge maps to the last led. With ledSize 20 and X 45, the
       // column is (45 - 2) / 20 = 2.
-      int cols = Math.Min((pos.X - 2) / ledSize, columns - 1);
-      int rows = Math.Min((pos.Y - 2) / ledSize, this.rows - 1);
+      int cols = System.Math.Min((pos.X - 2) / ledSize, columns - 1);
+      int rows = System.Math.Min((pos.Y - 2) / ledSize, this.rows - 1);
       // Leds are numbered row by row, the same order the paint loop uses for ledInfos.
       return cols + columns * rows;
     }
@@ -192,7 +192,7 @@ namespace VelnoRio.Lib2.Controls
       // beyond the new count are lost, and new ones start with default values.
       if (ledInfos != null)
       {
-        for (int i = 0; i < Math.Min(ledInfos.Length, tmpLedInfos.Length); ++i)
+        for (int i = 0; i < System.Math.Min(ledInfos.Length, tmpLedInfos.Length); ++i)
         {
           tmpLedInfos[i].ActColor = ledInfos[i].ActColor;
           tmpLedInfos[i].Name = ledInfos[i].Name;
@@ -221,7 +221,7 @@ namespace VelnoRio.Lib2.Controls
           // columns gives (65 - 5) / 3 = 20.
           newLedSizeX = (ClientRectangle.Width - 5) / columns;
           newLedSizeY = (ClientRectangle.Height - 5) / rows;
-          ledSize = Math.Min(newLedSizeX, newLedSizeY);
+          ledSize = System.Math.Min(newLedSizeX, newLedSizeY);
         }
       }
     }

@@ -226,23 +226,23 @@ namespace VelnoRio.Lib2.Controls
 
       switch (df)
       {
-        case Lib2.Utilities.DateFormats.LocalDate:
+        case Lib2.Utilities.DateFormats.Local:
           tbCustomDateFormat.Text = Utilities.DataFormatOptions.GetLocalDateTimeFormat();
           break;
         case Lib2.Utilities.DateFormats.Custom:
           tbCustomDateFormat.Enabled = true;
           tbCustomDateFormat.Text = customVal;
           break;
-        case Lib2.Utilities.DateFormats.EU:
+        case Lib2.Utilities.DateFormats.DMY:
           tbCustomDateFormat.Text = "dd/MM/yyyy HH.mm.ss";
           break;
-        case Lib2.Utilities.DateFormats.ISO:
+        case Lib2.Utilities.DateFormats.ISO_8601:
           tbCustomDateFormat.Text = "s";
           break;
-        case Lib2.Utilities.DateFormats.US:
+        case Lib2.Utilities.DateFormats.MDY:
           tbCustomDateFormat.Text = "MM/dd/yyyy HH.mm.ss";
           break;
-        case Lib2.Utilities.DateFormats.Japanese:
+        case Lib2.Utilities.DateFormats.YMD:
           tbCustomDateFormat.Text = "yyyy/MM/dd HH.mm.ss";
           break;
       }

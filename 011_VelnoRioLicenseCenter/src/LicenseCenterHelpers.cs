@@ -7,7 +7,6 @@ using ICSharpCode.SharpZipLib.Zip;
 using ICSharpCode.SharpZipLib.Checksums;
 using VelnoRio.SupportCenter.Communication;
 using VelnoRio.SupportCenter.Communication.CommunicationHelper;
-using ZENMETIX.Lib2.Controls.Actions;
 
 namespace VelnoRio.LicenseCenter
 {

@@ -34,7 +34,7 @@ namespace VelnoRio.LicenseCenter
             // No splash screen is shown on Vista.
             if (Lib2.Utilities.OSCustomVersion.GetOSVersion() != Lib2.Utilities.OSCustomVersion.OSVersions.Vista)
             {
-                SplashScreen = new Lib2.Controls.FormSplash2();
+                SplashScreen = new Lib2.Controls.FrmNormalSplash();
             }
         }
 

@@ -131,8 +131,8 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 		/// Clamps to [scaleMinimum, scaleMaximum]. The minimum wins if the two bounds cross.
 		/// </summary>
 		private float Normalize(float Value) {
-			float temp=Math.Min(Value,scaleMaximum);
-			return Math.Max(temp,scaleMinimum);
+			float temp=System.Math.Min(Value,scaleMaximum);
+			return System.Math.Max(temp,scaleMinimum);
 		}
 
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e) {
@@ -184,7 +184,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 						e.Graphics.ResetTransform();
 					}
 				}
-				if(alarmCheckType!=AlarmMode.Off) {
+				if(alarmCheckType!=AlarmMode.None) {
 					innerRect.Inflate(borderOffset/3,borderOffset/3);
 					agoAngle=AngleFromValue(lowAlarm);
 					// GDI+ arc angles run clockwise from the +X axis, so a rotation angle a
@@ -336,7 +336,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 		protected override void OnResize(System.EventArgs e) {
 			int s;
 			Rectangle r=this.ClientRectangle;
-			s=Math.Min(r.Width,this.ClientRectangle.Height);
+			s=System.Math.Min(r.Width,this.ClientRectangle.Height);
 			controlRect=new Rectangle(0,0,s,s);
 			// The border thickness is a 26th of the side. With side 260 it is 10, and the alarm
 			// pens are 6 wide.

@@ -135,7 +135,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
                         rect = new Rectangle(0, 0, w, ht);
                         e.Graphics.DrawString(actTest, font, brushFullForeColor, rect, sf);
                         // ridimensionamento dell'immagine
-                        double rap = Math.Min((hi * 1.0) / this.curImage.Height, (w * 1.0) / this.curImage.Width);
+                        double rap = System.Math.Min((hi * 1.0) / this.curImage.Height, (w * 1.0) / this.curImage.Width);
                         int newHt = Convert.ToInt32(this.curImage.Height * rap);
                         int newWi = Convert.ToInt32(this.curImage.Width * rap);
                         // The scaled image is centred horizontally and centred vertically inside
@@ -153,7 +153,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
                         rect = new Rectangle(0, 0, wt, h);
                         e.Graphics.DrawString(actTest, font, brushFullForeColor, rect, sf);
                         // ridimensionamento dell'immagine
-                        double rap = Math.Min((h * 1.0) / this.curImage.Height, (wi * 1.0) / this.curImage.Width);
+                        double rap = System.Math.Min((h * 1.0) / this.curImage.Height, (wi * 1.0) / this.curImage.Width);
                         int newHt = Convert.ToInt32(this.curImage.Height * rap);
                         int newWi = Convert.ToInt32(this.curImage.Width * rap);
                         // The image starts at the caption's right edge, so it is left-aligned
@@ -369,6 +369,13 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
             // either setter already has the new date.
             this.ValueDate = dt;
             ((IControlBase)this).Value = val;
+            SetLevel(val, err);
+        }
+        /// <summary>
+        /// Imposta il livello corrente in ragione del valore passato e lo stato di errore
+        /// </summary>
+        public void SetLevel(float val, bool err)
+        {
             ((IControlBase)this).Error = err;
             // The first level whose range contains the value wins, so the order of Levels decides
             // overlaps. If no level matches, only the caption is drawn. curLevel then keeps the

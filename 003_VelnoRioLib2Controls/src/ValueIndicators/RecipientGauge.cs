@@ -323,8 +323,8 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
                 // The value is clamped to the scale only for drawing the liquid. The readout and
                 // the alarm check still use the raw actValue.
-                actLevel = Math.Min(actValue,scaleMaximum);
-                actLevel = Math.Max(actLevel,scaleMinimum);
+                actLevel = System.Math.Min(actValue,scaleMaximum);
+                actLevel = System.Math.Max(actLevel,scaleMinimum);
 
                 // calcola le varie dimensioni dell'oggetto
 
@@ -386,7 +386,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
                 // disegna la zona di allarme
 
-                if (alarmCheckType != AlarmMode.NoAlarm)
+                if (alarmCheckType != AlarmMode.None)
                 {
                     // All alarm band rectangles start at the tank's right edge and are stacked
                     // vertically by the scale positions.

@@ -240,8 +240,8 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 						e.Graphics.FillEllipse(myBrush, rect);
 					}
 					e.Graphics.DrawEllipse(penBlack3p, rect);
-					float value = Math.Min(actValue, scaleMaximum);
-					value = Math.Max(value, scaleMinimum);
+					float value = System.Math.Min(actValue, scaleMaximum);
+					value = System.Math.Max(value, scaleMinimum);
 					int level = CalcScaleLevel(value);
 					Rectangle rct4 = scaleRect;
 					rct4 = new Rectangle(scaleRect.Location.X+2, level, width - 4, CalcScaleLevel(scaleMinimum) - level + 1);
@@ -260,7 +260,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 						e.Graphics.FillRectangle(drawBrush1, rct4);
 					}
 				}
-				if (alarmCheckType != AlarmMode.InRangeAllTheTime)
+				if (alarmCheckType != AlarmMode.None)
 				{
 					Point[] pts = new Point[4];
 					pts[0].X = pts[1].X = pts[2].X = pts[3].X = scaleRect.Location.X + scaleRect.Width + 3;
@@ -315,7 +315,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
 		protected override void OnResize(EventArgs e)
 		{
-			int minDiam = Math.Min(ClientRectangle.Width * 2, ClientRectangle.Height);
+			int minDiam = System.Math.Min(ClientRectangle.Width * 2, ClientRectangle.Height);
 			controlRect = new Rectangle(0, 0, minDiam / 2, minDiam);
 			borderOffset = minDiam / 60;
 			alarmScaleWidth = borderOffset;

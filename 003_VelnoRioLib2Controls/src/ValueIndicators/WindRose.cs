@@ -370,7 +370,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			Rectangle rect = this.ClientRectangle;
 			// The drawing area is the largest square fitting the client area; everything below
 			// scales from its side.
-			int side = Math.Min (rect.Width, this.ClientRectangle.Height);
+			int side = System.Math.Min (rect.Width, this.ClientRectangle.Height);
 			controlRect = new Rectangle (0, 0, side, side);
 			center = new Point (side/2, side/2);
 			borderOffset = side / 30;
