@@ -5,7 +5,6 @@ using System.Runtime.Remoting.Messaging;
 using System.Diagnostics;
 
 using ComponentSpace.Ftp.Commands;
-using ComponentSpace.Ftp.Utilities;
 using ComponentSpace.Ftp.Proxy;
 
 namespace ComponentSpace.Ftp

@@ -220,7 +220,7 @@ namespace ComponentSpace.Ftp
 				Ftp.Trace("Command connection receive timeout:  " + this.receiveTimeout + " ms");
 			}
 
-			OnCommandTraced(CommandTraceEntryType.Connect, "Connecting to command port " + serverAddress + ":" + port);
+			OnCommandTraced(CommandTraceEntryType.CommandConnection, "Connecting to command port " + serverAddress + ":" + port);
 
 			try
 			{
@@ -288,7 +288,7 @@ namespace ComponentSpace.Ftp
 			}
 
 			Ftp.Trace("Connected to command port " + serverAddress + ":" + port);
-			OnCommandTraced(CommandTraceEntryType.Connect, "Connected to " + serverAddress + ":" + port);
+			OnCommandTraced(CommandTraceEntryType.CommandConnection, "Connected to " + serverAddress + ":" + port);
 		}
 
 

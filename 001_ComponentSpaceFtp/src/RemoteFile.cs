@@ -262,7 +262,7 @@ namespace ComponentSpace.Ftp
         /// Each file stream is wrapped in a 32768-byte buffer. Open failures are rethrown as
         /// FtpException with the original exception inside.
         /// </summary>
-        private Stream OpenFileStream(string fileName, bool readOnly)
+        private Stream OpenFileStream(string fileName, bool readOnly, bool truncate = false)
         {
             try
             {
@@ -273,8 +273,8 @@ namespace ComponentSpace.Ftp
                 else
                 {
                     // File.OpenWrite creates the file if it is missing and does not truncate an
-                    // existing file.
-                    return new BufferedStream(System.IO.File.OpenWrite(fileName), fileBufferSize);
+                    // existing file, which a restart needs; a whole download truncates it.
+                    return new BufferedStream(truncate ? System.IO.File.Create(fileName) : System.IO.File.OpenWrite(fileName), fileBufferSize);
                 }
             }
             catch (Exception exception)
@@ -1731,7 +1731,7 @@ namespace ComponentSpace.Ftp
 
                 // The local file is opened before anything is sent, so a bad local path fails
                 // without contacting the server.
-                using (Stream stream = OpenFileStream(destinationPathName, false))
+                using (Stream stream = OpenFileStream(destinationPathName, false, true))
                 {
                     Download(sourcePathName, stream, true);
                 }
@@ -1836,7 +1836,7 @@ namespace ComponentSpace.Ftp
             // asynchronous path never applies UseRemoteFileTime.
             DownloadCallback downloadCallback = new DownloadCallback(Download);
 
-            return downloadCallback.BeginInvoke(sourcePathName, OpenFileStream(destinationPathName, false), true, asyncCallback, stateObject);
+            return downloadCallback.BeginInvoke(sourcePathName, OpenFileStream(destinationPathName, false, true), true, asyncCallback, stateObject);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using ComponentSpace.Ftp.Utilities;
 
 namespace ComponentSpace.Ftp.Commands
 {

@@ -83,5 +83,33 @@ namespace ComponentSpace.Ftp.Proxy
 			return tcpClient;
 		}
 		#endregion
+
+		/// <summary>
+		/// Writes a request to the proxy.
+		/// </summary>
+		protected static void Send(TcpClient tcpClient, byte[] bytes)
+		{
+			tcpClient.GetStream().Write(bytes, 0, bytes.Length);
+		}
+
+		/// <summary>
+		/// Reads exactly count reply bytes from the proxy; a connection closed before then is an error.
+		/// </summary>
+		protected static byte[] Receive(TcpClient tcpClient, int count)
+		{
+			byte[] bytes = new byte[count];
+
+			for (int index = 0, read; index < count; index += read)
+			{
+				read = tcpClient.GetStream().Read(bytes, index, count - index);
+
+				if (read == 0)
+				{
+					throw new ProxyException("The proxy server closed the connection.");
+				}
+			}
+
+			return bytes;
+		}
 	}
 }

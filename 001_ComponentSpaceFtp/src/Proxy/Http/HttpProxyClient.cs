@@ -49,7 +49,9 @@ namespace ComponentSpace.Ftp.Proxy.Http
 		{
 			try
 			{
-				StreamWriter streamWriter = new StreamWriter(tcpClient.GetStream(), Encoding.Default);;
+				// The request is plain ASCII; a writer with Encoding.Default would start it with a
+				// byte order mark where that is UTF-8 (Mono), and the proxy would refuse it.
+				StreamWriter streamWriter = new StreamWriter(tcpClient.GetStream(), Encoding.ASCII);;
 
 				// The CONNECT target is the resolved endpoint, so the proxy is given an IP address
 				// and port rather than the host name.
@@ -111,6 +113,24 @@ namespace ComponentSpace.Ftp.Proxy.Http
 		}
 		
 		/// <summary>
+		/// Read one reply line without reading past it; null at the end of the stream.
+		/// </summary>
+		/// <param name="stream">The connection's stream.</param>
+		/// <returns>The line without its terminator.</returns>
+		private static string ReadLine(Stream stream)
+		{
+			StringBuilder line = new StringBuilder();
+			int read;
+
+			while ((read = stream.ReadByte()) != -1 && read != '\n')
+			{
+				line.Append((char)read);
+			}
+
+			return (read == -1 && line.Length == 0) ? null : line.ToString().TrimEnd('\r');
+		}
+
+		/// <summary>
 		/// Receive the HTTP connect reply.
 		/// </summary>
 		/// <param name="tcpClient">The TCP client.</param>
@@ -118,12 +138,11 @@ namespace ComponentSpace.Ftp.Proxy.Http
 		{
 			try
 			{
-				// The reader buffers ahead of what it returns. Any bytes the server sends after
-				// the blank header line could be held in this reader and be lost to the caller of
-				// the returned TcpClient.
-				StreamReader streamReader = new StreamReader(tcpClient.GetStream(), Encoding.Default);
+				// The lines are read a byte at a time, so the bytes the server sends after the
+				// blank header line stay on the connection for the caller of the returned TcpClient.
+				Stream stream = tcpClient.GetStream();
 
-				string reply = streamReader.ReadLine();
+				string reply = ReadLine(stream);
 			
 				if (reply == null)
 				{
@@ -176,7 +195,7 @@ namespace ComponentSpace.Ftp.Proxy.Http
 				// Read and ignore the remaining response header lines.
 				while (true)
 				{
-					reply = streamReader.ReadLine();
+					reply = ReadLine(stream);
 				
 					if (reply == null)
 					{
