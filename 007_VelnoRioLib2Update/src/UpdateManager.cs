@@ -9,6 +9,8 @@ using VelnoRio.Lib2.Update.ZENMETIX.WSSupport;
 
 namespace VelnoRio.Lib2.Update
 {
+	using ProductInfo = VelnoRio.Lib2.ProductInfo.ProductInfo;
+
 	/// <summary>
 	/// Requests the available versions of a product from the update web service.
 	/// </summary>
@@ -90,6 +92,8 @@ namespace VelnoRio.Lib2.Update
 		{		
 			try
 			{
+				if (e.Error != null)
+					throw e.Error;
 				ZENMETIX.WSSupport.VersionProperties[] wps = e.Result;
 				SetValues(wps);
 			}				

@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using VelnoRio.Lib2.Update;
+using Xunit;
+
+namespace VelnoRio.Tests
+{
+    // The version query of 007 UpdateManager, as 009 runs it, against the stand-in update service.
+    public class UpdateManagerTests : IDisposable
+    {
+        readonly HttpListener service;
+
+        public UpdateManagerTests()
+        {
+            int port = FreePort();
+            service = UpdateService.Program.Start(port, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "versions.xml") });
+            PointAt(port);
+        }
+
+        public void Dispose() { service.Close(); }
+
+        static int FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        static void PointAt(int port)
+        {
+            VelnoRio.Lib2.Update.Properties.Settings.Default["VelnoRio_Lib2_Update_ZENMETIX_WSSupport_UpdateManagerWS"] =
+                "http://127.0.0.1:" + port + "/UpdateManagerWS.asmx";
+        }
+
+        // Returns the event arguments of the event that ended the query.
+        static EventArgs Query(string version, bool abort = false)
+        {
+            EventArgs result = null;
+            ManualResetEvent done = new ManualResetEvent(false);
+            UpdateManager um = new UpdateManager(new VelnoRio.Lib2.ProductInfo.ProductInfo("ZENMETIX.UpdateCenter", version), "en");
+            EventHandler end = (s, e) => { result = e; done.Set(); };
+            um.GetVersionCompleted += end;
+            um.GetVersionOnError += end;
+            um.GetVersionAborted += end;
+            um.StartAsyncRequest();
+            if (abort)
+                um.AbortGetUpgrade();
+            Assert.True(done.WaitOne(20000));
+            return result;
+        }
+
+        [Fact]
+        public void NewerVersionGivesLastAndVersionToUpgrade()
+        {
+            var v = Assert.IsType<GetVersionCompletedEventArgs>(Query("1.0.0.0")).Versions;
+            Assert.Equal("2.1.0.0", v[0].TextVersion);
+            Assert.Equal("2.0.0.0", v[1].TextVersion);
+            Assert.Equal("ftp://user:pass@127.0.0.1/UpdateCenter-2.0.0.0.sh", v[1].LocalUrl("en").Url);
+        }
+
+        [Fact]
+        public void SameVersionHasNothingToUpgrade()
+        {
+            var v = Assert.IsType<GetVersionCompletedEventArgs>(Query("2.1.0.0")).Versions;
+            Assert.Equal("2.1.0.0", v[0].TextVersion);
+            Assert.True(v[1].IsEmpty);
+        }
+
+        [Fact]
+        public void ServiceDownRaisesOnErrorWithWebException()
+        {
+            service.Close();
+            Assert.IsType<WebException>(Assert.IsType<GetVersionOnErrorEventArgs>(Query("2.1.0.0")).ExError);
+        }
+
+        [Fact]
+        public void AbortRaisesAborted()
+        {
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            PointAt(((IPEndPoint)silent.LocalEndpoint).Port);
+            Assert.Equal(typeof(EventArgs), Query("2.1.0.0", true).GetType());
+            silent.Stop();
+        }
+    }
+}
