@@ -9,15 +9,24 @@ using Xunit;
 namespace VelnoRio.Tests
 {
     // The version query of 007 UpdateManager, as 009 runs it, against the stand-in update service.
+    // The tests that point the service's URL setting somewhere share one collection, so they don't run at once.
+    [Collection("UpdateService")]
     public class UpdateManagerTests : IDisposable
     {
         readonly HttpListener service;
 
         public UpdateManagerTests()
         {
+            service = StartService();
+        }
+
+        // Starts the stand-in service on a free port with the sample versions file and points the setting at it.
+        internal static HttpListener StartService()
+        {
             int port = FreePort();
-            service = UpdateService.Program.Start(port, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "versions.xml") });
+            HttpListener s = UpdateService.Program.Start(port, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "versions.xml") });
             PointAt(port);
+            return s;
         }
 
         public void Dispose() { service.Close(); }

@@ -167,13 +167,13 @@ namespace VelnoRio.UpdateCenter
 			if (
 				p.ZENMETIXProductInfo == null ||
 				(
-					p.UpdateStatus != UpdateStatuses.UpdateAvailable &&
-					p.UpdateStatus != UpdateStatuses.MandatoryUpdateAvaiable
+					p.UpdateStatus != UpdateStatuses.UpdatableToLastVersion &&
+					p.UpdateStatus != UpdateStatuses.Updatable
 				)
 			)
 				return string.Empty;
 
-			FtpConnection ftpserver = FtpConnection.ParseLink( p.AvailableVersions[0].UrlsToArray[0].Url );
+			FtpConnection ftpserver = FtpConnection.ParseLink( p.AvailableVersions[1].UrlsToArray[0].Url );
 			if ( ftpserver == null )
 			{
 				return string.Empty;

@@ -89,15 +89,15 @@ namespace VelnoRio.UpdateCenter
 
 								switch ( p.UpdateStatus )
 								{
-									case UpdateStatuses.UpdateAvailable:
-									case UpdateStatuses.MandatoryUpdateAvaiable:
-										if ( !p.AvailableVersions[ 0 ].IsEmpty )
+									case UpdateStatuses.UpdatableToLastVersion:
+									case UpdateStatuses.Updatable:
+										if ( !p.AvailableVersions[ 1 ].IsEmpty )
 										{
-											item.SubItems.Add( p.AvailableVersions[ 0 ].ReleaseVersion.ToString() );
+											item.SubItems.Add( p.AvailableVersions[ 1 ].ReleaseVersion.ToString() );
 											item.SubItems.Add( VersionUrl.GetDimension( p.AvailableVersions[ 1 ].UrlsToArray[ 0 ].Dimension ) );
                                             switch ( p.AvailableVersions[ 1 ].UpgradeLevel )
 										    {
-                                                case VelnoRio.Lib2.ProductBase.UpgradeLevelEnum.OptionalUpdate:
+                                                case VelnoRio.Lib2.ProductBase.UpgradeLevelEnum.Marginal:
                                                     item.SubItems.Add(Properties.Resources.MarginalEnum);
                                                     break;
                                                 default:
@@ -110,7 +110,7 @@ namespace VelnoRio.UpdateCenter
 										}
 										item.ImageIndex = 2;
 										break;
-									case UpdateStatuses.RelatedUpdate:
+									case UpdateStatuses.NotUpdatable:
 										item.ImageIndex = 3;
 										if ( !p.AvailableVersions[ 0 ].IsEmpty )
 										{

@@ -584,12 +584,12 @@ namespace VelnoRio.UpdateCenter
 
             switch (p.UpdateStatus)
             {
-                case UpdateStatuses.NewerAvailable:
-                case UpdateStatuses.MarginallyNewerAvailable:
+                case UpdateStatuses.UpdatableToLastVersion:
+                case UpdateStatuses.Updatable:
                     nrtlSingleInfo.Item.Image = imageList1.Images[(int)IconIndexes.ToUpdate];
                     Desc.Append(Properties.Resources.DESC_ToUpdate);
-                    // AvailableVersions[1] is read here as the newer release and [0] as the
-                    // installed one (see StartDownload). [DIM] takes the size of the first
+                    // AvailableVersions[1], the free upgrade, is the release offered here ([0] is
+                    // the last version). [DIM] takes the size of the first
                     // download URL of that release.
                     Desc.Replace(@"[REL]", p.AvailableVersions[1].ReleaseVersion.ToString());
                     Desc.Replace(@"[DIM]", Lib2.ProductBase.VersionUrl.GetDimension(p.AvailableVersions[1].UrlsToArray[0].Dimension));
@@ -599,8 +599,8 @@ namespace VelnoRio.UpdateCenter
                         case Lib2.ProductBase.UpgradeLevelEnum.Marginal:
                             Desc.Replace("[TYPE]", Properties.Resources.Marginal);
                             break;
-                        case Lib2.ProductBase.UpgradeLevelEnum.Normal:
-                        case Lib2.ProductBase.UpgradeLevelEnum.Exceptional:
+                        case Lib2.ProductBase.UpgradeLevelEnum.Recommended:
+                        case Lib2.ProductBase.UpgradeLevelEnum.Necessary:
                             Desc.Replace(@"[TYPE]", Properties.Resources.Necessary);
                             break;
                     }
@@ -613,15 +613,14 @@ namespace VelnoRio.UpdateCenter
                 case UpdateStatuses.NotUpdatable:
                     nrtlSingleInfo.Item.Image = imageList1.Images[(int)IconIndexes.NotUpdatable];
                     Desc.Append(Properties.Resources.DESC_NotUpdatable);
-                    // Index 1 is also read here, so this status requires a second entry in
-                    // AvailableVersions.
-                    switch (p.AvailableVersions[1].UpgradeLevel)
+                    // The type is the one of the last version, [0]: [1] is empty for this status.
+                    switch (p.AvailableVersions[0].UpgradeLevel)
                     {
                         case Lib2.ProductBase.UpgradeLevelEnum.Marginal:
                             Desc.Replace(@"[TYPE]", Properties.Resources.Marginal);
                             break;
-                        case Lib2.ProductBase.UpgradeLevelEnum.Normal:
-                        case Lib2.ProductBase.UpgradeLevelEnum.Exceptional:
+                        case Lib2.ProductBase.UpgradeLevelEnum.Recommended:
+                        case Lib2.ProductBase.UpgradeLevelEnum.Necessary:
                             Desc.Replace(@"[TYPE]", Properties.Resources.NecessaryButNot);
                             break;
                     }
@@ -662,8 +661,8 @@ namespace VelnoRio.UpdateCenter
 
         void StartDownload(InstalledProduct p)
         {
-            if ((p.UpdateStatus != UpdateStatuses.NewerAvailable)
-                && (p.UpdateStatus != UpdateStatuses.MarginallyNewerAvailable))
+            if ((p.UpdateStatus != UpdateStatuses.UpdatableToLastVersion)
+                && (p.UpdateStatus != UpdateStatuses.Updatable))
                 return;
             
             log.Info("Starting download of " + p.Name);
@@ -678,8 +677,8 @@ namespace VelnoRio.UpdateCenter
             switch (res)
             {
                 case DialogResult.OK:
-                    // The installed version is captured before the install so it can be compared
-                    // afterwards.
+                    // The last version, [0], is captured before the install: once the product
+                    // has reached it, it is updated.
                     Version previousVersion = p.AvailableVersions[0].ReleaseVersion; 
                     
                     form.Dispose();

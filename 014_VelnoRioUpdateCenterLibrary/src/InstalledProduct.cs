@@ -238,9 +238,9 @@ namespace VelnoRio.UpdateCenter.Library
                 // before "ZENMETIX.", otherwise a "ZENMETIX.Lib.X" key would fall into the shorter
                 // branch. A null key throws here.
                 if (this.key.StartsWith("ZENMETIX.Lib.", StringComparison.CurrentCultureIgnoreCase))
-                    return key.Substring(8);
+                    return key.Substring(13);
                 else if (this.key.StartsWith("ZENMETIX.", StringComparison.CurrentCultureIgnoreCase))
-                    return key.Substring(4);
+                    return key.Substring(9);
                 else if (this.key.StartsWith("Lib.", StringComparison.CurrentCultureIgnoreCase))
                     return key.Substring(4);
                 else

@@ -1,6 +1,6 @@
 // Stand-in for the maker's update web service (SOAP 1.1, document/literal), which cannot be had.
-// It answers GetVersions for the products of the versions files it is given (005 Product files,
-// read with Product.Read) using 005's own picker: [0] = GetLastVersion(), [1] = GetVersionToUpgrade(version).
+// It answers GetVersions for the products of the versions files it is given (each <Product> in them
+// is a 005 Product, read with ComplexSettings) using 005's own picker: [0] = GetLastVersion(), [1] = GetVersionToUpgrade(version).
 // Start: mono UpdateService.exe PORT VERSIONS_FILE... (listens on http://127.0.0.1:PORT/).
 using System;
 using System.Collections.Generic;
@@ -35,9 +35,14 @@ namespace UpdateService
             Dictionary<string, Product> products = new Dictionary<string, Product>(StringComparer.OrdinalIgnoreCase);
             foreach (string f in versionFiles)
             {
-                Product p = new Product();
-                p.Read(f);
-                products[p.ProductKey] = p;
+                XmlDocument doc = new XmlDocument();
+                doc.Load(f);
+                foreach (XmlNode n in doc.GetElementsByTagName("Product"))
+                {
+                    Product p = new Product();
+                    Vallerio.AppSettings.ComplexSettings.ReadXml(n.OuterXml, p);
+                    products[p.ProductKey] = p;
+                }
             }
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
