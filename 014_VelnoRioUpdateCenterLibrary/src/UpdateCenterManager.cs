@@ -76,7 +76,7 @@ namespace VelnoRio.UpdateCenter.Library
         // Search state: a stop gives back the products and status held before the search.
         private object sync = new object();
         private Thread worker;
-        private bool stop;
+        private volatile bool stop;
         private UpdateManager current;
         private List<InstalledProduct> previousProducts;
         private ProductStatusValues previousStatus;
