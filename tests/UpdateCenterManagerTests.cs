@@ -12,7 +12,7 @@ namespace VelnoRio.Tests
 {
     // 014 UpdateCenterManager, as 013 and 015 run it, over products that the installer stand-in
     // registers, against the stand-in update service.
-    [Collection("UpdateService")]
+    [Collection("Process settings")]
     public class UpdateCenterManagerTests : IDisposable
     {
         const string Root = @"SOFTWARE\ZENMETIX-Renririx\";
@@ -22,9 +22,11 @@ namespace VelnoRio.Tests
 
         public UpdateCenterManagerTests()
         {
-            // Mono's registry is file-backed; keep these keys away from the machine's
+            // Mono's registry is file-backed; keep these keys away from the machine's, and remove
+            // its folder if this test creates it (Mono keeps the first folder for the whole run).
             if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", reg = folder + "-registry");
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", folder + "-registry");
+            reg = Directory.Exists(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")) ? null : Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
             File.Delete(PathHelper.Path.UpdateSearchResultFile);
             service = UpdateManagerTests.StartService();
             Installer.Program.Install("ZENMETIX.UpdateCenter", "1.0.0.0", Path.Combine(folder, "uc"), "TestUpdateCenter");

@@ -9,8 +9,8 @@ using Xunit;
 namespace VelnoRio.Tests
 {
     // The version query of 007 UpdateManager, as 009 runs it, against the stand-in update service.
-    // The tests that point the service's URL setting somewhere share one collection, so they don't run at once.
-    [Collection("UpdateService")]
+    // Tests that change process-wide settings (the service's URL, Mono's registry) share one collection, so they don't run at once.
+    [Collection("Process settings")]
     public class UpdateManagerTests : IDisposable
     {
         readonly HttpListener service;

@@ -9,6 +9,7 @@ using Xunit;
 
 namespace VelnoRio.Tests
 {
+    [Collection("Process settings")]
     public class UtilitiesTests
     {
         public abstract class Shape { public double Size { get; set; } }
@@ -114,9 +115,10 @@ namespace VelnoRio.Tests
         public void ProductFinderReadsInstallKeys()
         {
             // Mono's registry is file-backed; keep these keys away from the machine's
-            string reg = null;
+            // (Mono keeps the first folder for the whole run: remove it if this test creates it)
             if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", reg = Path.Combine(Path.GetTempPath(), "registry-" + Guid.NewGuid().ToString("N")));
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "registry-" + Guid.NewGuid().ToString("N")));
+            string reg = Directory.Exists(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")) ? null : Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
             string native = "test" + Guid.NewGuid().ToString("N"), wow = "test" + Guid.NewGuid().ToString("N"); // Mono lists key names in lower case
             string nativeKey = @"SOFTWARE\ZENMETIX-Renririx\" + native, wowKey = @"SOFTWARE\Wow6432Node\ZENMETIX-Renririx\" + wow;
             try
