@@ -56,7 +56,12 @@ namespace VelnoRio.Tests
         }
     }
 
-    public class FtpTests : IClassFixture<FtpServers>, IDisposable
+    // The tests that use these servers or the update service's address setting run one at a time.
+    [CollectionDefinition("Servers")]
+    public class ServersCollection : ICollectionFixture<FtpServers> { }
+
+    [Collection("Servers")]
+    public class FtpTests : IDisposable
     {
         readonly FtpServers servers;
         readonly string local = Path.Combine(Path.GetTempPath(), "ftpl-" + Guid.NewGuid().ToString("N"));

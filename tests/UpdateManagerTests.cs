@@ -9,15 +9,23 @@ using Xunit;
 namespace VelnoRio.Tests
 {
     // The version query of 007 UpdateManager, as 009 runs it, against the stand-in update service.
+    [Collection("Servers")]
     public class UpdateManagerTests : IDisposable
     {
         readonly HttpListener service;
 
         public UpdateManagerTests()
         {
+            service = StartService();
+        }
+
+        // Starts the stand-in service with the sample versions file and points the client at it.
+        internal static HttpListener StartService()
+        {
             int port = FreePort();
-            service = UpdateService.Program.Start(port, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "versions.xml") });
+            HttpListener listener = UpdateService.Program.Start(port, new[] { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "versions.xml") });
             PointAt(port);
+            return listener;
         }
 
         public void Dispose() { service.Close(); }

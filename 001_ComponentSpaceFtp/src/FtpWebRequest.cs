@@ -1,6 +1,7 @@
 namespace ComponentSpace.Ftp
 {
 	using ComponentSpace.Ftp.Commands;
+	using ComponentSpace.Ftp.Proxy;
 	using System;
 	using System.Net;
 
@@ -16,6 +17,7 @@ namespace ComponentSpace.Ftp
 		private Uri requestUri;
 		private string method = "RETR";
 		private ICredentials credentials;
+		private IWebProxy proxy;
 		private FtpClient ftpClient = new FtpClient();
 
 		/// <summary>
@@ -53,6 +55,16 @@ namespace ComponentSpace.Ftp
 		}
 
 		/// <summary>
+		/// Gets or sets the HTTP proxy: with a <see cref="WebProxy"/> that has an address, both
+		/// connections go through it with HTTP CONNECT; otherwise they go straight to the server.
+		/// </summary>
+		public override IWebProxy Proxy
+		{
+			get {return proxy;}
+			set {proxy = value;}
+		}
+
+		/// <summary>
 		/// The client that carries the request.
 		/// </summary>
 		internal FtpClient FtpClient
@@ -68,6 +80,22 @@ namespace ComponentSpace.Ftp
 			try
 			{
 				NetworkCredential credential = (credentials != null) ? credentials.GetCredential(requestUri, "Basic") : null;
+
+				WebProxy webProxy = proxy as WebProxy;
+				if (webProxy != null && webProxy.Address != null)
+				{
+					ProxySettings proxySettings = new ProxySettings();
+					proxySettings.ProxyType = ProxyType.Http;
+					proxySettings.ProxyAddress = webProxy.Address.Host;
+					proxySettings.ProxyPort = webProxy.Address.Port;
+					NetworkCredential proxyCredential = (webProxy.Credentials != null) ? webProxy.Credentials.GetCredential(webProxy.Address, "Basic") : null;
+					if (proxyCredential != null)
+					{
+						proxySettings.UserName = proxyCredential.UserName;
+						proxySettings.Password = proxyCredential.Password;
+					}
+					ftpClient.ProxySettings = proxySettings;
+				}
 
 				ftpClient.Connect(requestUri.Host, requestUri.Port, (credential != null) ? credential.UserName : null, (credential != null) ? credential.Password : null);
 

@@ -88,6 +88,14 @@ namespace ComponentSpace.Ftp
 		}
 
         /// <summary>
+		/// Gets the length of the data: -1, as the server does not tell it before the transfer.
+		/// </summary>
+		public override long ContentLength
+		{
+			get {return -1;}
+		}
+
+        /// <summary>
 		/// Gets a response stream.
 		/// </summary>
         public override Stream GetResponseStream()

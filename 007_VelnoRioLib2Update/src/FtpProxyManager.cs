@@ -3,6 +3,8 @@ using System.IO;
 using System.Threading;
 using System.Net;
 using System.Net.Sockets;
+using FtpWebRequest = ComponentSpace.Ftp.FtpWebRequest;
+using FtpWebResponse = ComponentSpace.Ftp.FtpWebResponse;
 
 namespace VelnoRio.Lib2.Update
 {
@@ -35,7 +37,7 @@ namespace VelnoRio.Lib2.Update
 		public FtpProxyManager(FtpConnection ftpConnection, WebProxy wp, long dimension)					
 			:base(ftpConnection, wp, dimension)
 		{
-			WebRequest.RegisterPrefix("ftp", new ComponentSpace.Ftp.FtpWebRequestCreator());
+			WebRequest.RegisterPrefix("ftp://", new ComponentSpace.Ftp.FtpWebRequestCreator());
 			request=(FtpWebRequest)WebRequest.Create(GetUri());
      		request.Method = @"RETR";
 		}
