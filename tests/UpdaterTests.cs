@@ -139,6 +139,8 @@ namespace VelnoRio.Tests
             manager.FtpError += (s, e) => { result = e.Message; done.Set(); };
             manager.StartDownload();
             Assert.True(done.WaitOne(20000));
+            // the manager closes the file after it reports the end
+            ((Thread)typeof(FtpProxyManager).GetField("thrDownload", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager)).Join();
             return result;
         }
 
