@@ -12,7 +12,7 @@ namespace VelnoRio.Tests
 {
     // 014 UpdateCenterManager, as 013 and 015 run it, over products that the installer stand-in
     // registers, against the stand-in update service.
-    [Collection("Process settings")]
+    [Collection("Servers")]
     public class UpdateCenterManagerTests : IDisposable
     {
         const string Root = @"SOFTWARE\ZENMETIX-Renririx\";

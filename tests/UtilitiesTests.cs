@@ -9,7 +9,7 @@ using Xunit;
 
 namespace VelnoRio.Tests
 {
-    [Collection("Process settings")]
+    [Collection("Servers")]
     public class UtilitiesTests
     {
         public abstract class Shape { public double Size { get; set; } }
