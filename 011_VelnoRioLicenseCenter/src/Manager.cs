@@ -6,6 +6,7 @@ using VelnoRio.LicenseCenter.Properties;
 
 using VelnoRio.Lib2.Controls;
 using VelnoRio.Lib2.Utilities;
+using VelnoRio.SupportCenter.Communication;
 
 using Microsoft.Win32;
 
@@ -102,9 +103,11 @@ namespace VelnoRio.LicenseCenter
 
         public void Settings()
         {
-            using (var sf = new SettingsForm())
+            // Rereads the stored settings so the dialog shows the persisted values; OK saves them.
+            ApplicationSettings.Instance.Read();
+            using (var sf = new SettingsForm(ApplicationSettings.Instance.CommSettings))
             {
-                sf.ShowDialog();
+                if (sf.ShowDialog() == DialogResult.OK) ApplicationSettings.Instance.Write();
             }
         }
 

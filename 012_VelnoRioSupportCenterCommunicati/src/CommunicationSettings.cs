@@ -35,7 +35,7 @@ namespace VelnoRio.SupportCenter.Communication
             {
                 ComplexSettings.Read(PathHelper.Path.CommunicationSettingsFile,this);
             }
-            catch (System.IO.FileNotFoundException)
+            catch (SettingsException ex) when (ex.ExceptionType == SettingsException.ErrorType.FileNotFoundException)
             {
                 // A missing file is not an error: the field defaults stay in place, so no proxy is
                 // used and DaysToWait is 2.

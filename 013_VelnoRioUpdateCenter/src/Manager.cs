@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Reflection;
 using VelnoRio.UpdateCenter.Library;
 using VelnoRio.Lib2.ProductBase;
+using VelnoRio.SupportCenter.Communication;
 using log4net;
 
 namespace VelnoRio.UpdateCenter

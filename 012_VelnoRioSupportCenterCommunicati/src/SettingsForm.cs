@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using VelnoRio.Lib2.Controls;
 
-namespace VelnoRio.LicenseCenter
+namespace VelnoRio.SupportCenter.Communication
 {
     public class SettingsForm : BaseZENMETIXForm
     {
@@ -98,23 +98,21 @@ namespace VelnoRio.LicenseCenter
 
         }
         /// <summary>
-        /// Rereads the stored settings so the proxy control shows the persisted values.
+        /// The proxy control shows the values of the settings given; the caller reads them first.
         /// </summary>
-        public SettingsForm()
+        public SettingsForm(CommunicationSettings settings)
         {
             this.InitializeComponent();
-            ApplicationSettings.Instance.Read();
-            this.proxyControl.Fill(ApplicationSettings.Instance.CommSettings);
+            this.proxyControl.Fill(settings);
         }
 
         /// <summary>
-        /// Copies the control's values into CommSettings and saves them. bOk's DialogResult then
-        /// closes the form.
+        /// Copies the control's values into the settings given; the caller saves them on OK.
+        /// bOk's DialogResult then closes the form.
         /// </summary>
         private void bOk_Click(object sender, EventArgs e)
         {
             this.proxyControl.AssignValues();
-            ApplicationSettings.Instance.Write();
         }
 
         private void SettingsForm_Load(object sender, EventArgs e)
