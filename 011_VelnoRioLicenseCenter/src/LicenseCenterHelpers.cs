@@ -4,9 +4,8 @@ using System.IO;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using VelnoRio.SupportCenter.Communication;
-using VelnoRio.SupportCenter.Communication.CommunicationHelper;
 
 namespace VelnoRio.LicenseCenter
 {

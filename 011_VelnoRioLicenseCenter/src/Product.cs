@@ -46,8 +46,8 @@ namespace VelnoRio.LicenseCenter
 
                 // The longer "ZENMETIX.Lib." prefix must be tested before "ZENMETIX.", or it would
                 // be caught by the shorter prefix first.
-                if (key.StartsWith("ZENMETIX.Lib.", System.StringComparison.CurrentCultureIgnoreCase)) return key.Substring(8);
-                if (key.StartsWith("ZENMETIX.", System.StringComparison.CurrentCultureIgnoreCase)) return key.Substring(4);
+                if (key.StartsWith("ZENMETIX.Lib.", System.StringComparison.CurrentCultureIgnoreCase)) return key.Substring(13);
+                if (key.StartsWith("ZENMETIX.", System.StringComparison.CurrentCultureIgnoreCase)) return key.Substring(9);
                 // Removes the four-character "Lib." prefix. For example, "Lib.Charts" gives
                 // "Charts".
                 if (key.StartsWith("Lib.", System.StringComparison.CurrentCultureIgnoreCase)) return key.Substring(4);

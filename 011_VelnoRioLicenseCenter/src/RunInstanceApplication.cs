@@ -32,7 +32,7 @@ namespace VelnoRio.LicenseCenter
         protected override void OnCreateSplashScreen()
         {
             // No splash screen is shown on Vista.
-            if (Lib2.Utilities.OSCustomVersion.GetOSVersion() != Lib2.Utilities.OSCustomVersion.OSVersions.Vista)
+            if (Lib2.Utilities.OSCustomVersion.GetOSVersion() != Lib2.Utilities.OSCustomVersion.OSVersions.WindowsVista)
             {
                 SplashScreen = new Lib2.Controls.FrmNormalSplash();
             }
