@@ -72,33 +72,29 @@ namespace VelnoRio.LicenseCenter
         /// </summary>
         public void Fill()
         {
-            this.lvProducts.BeginUpdate();
-            this.lvProducts.Items.Clear();
+            List<ListViewItem> products = new List<ListViewItem>();
             foreach (Product p in this.m.Products)
-            {
-                List<string> names = new List<string>();
-                foreach (License lic in p.Licenses)
-                    names.Add(lic.DataLoggerName);
-                ListViewItem item = new ListViewItem(p.Name, 0);
-                item.SubItems.Add(String.Join(", ", names.ToArray()));
-                item.Tag = p;
-                this.lvProducts.Items.Add(item);
-            }
-            this.lvProducts.EndUpdate();
-
-            this.lvLoggers.BeginUpdate();
-            this.lvLoggers.Items.Clear();
+                products.Add(Row(p.Name, 0, p, p.Licenses.ConvertAll(lic => lic.DataLoggerName)));
+            List<ListViewItem> loggers = new List<ListViewItem>();
             foreach (DataLogger dl in this.m.Loggers.Values)
-            {
-                List<string> keys = new List<string>();
-                foreach (License lic in dl.Licenses)
-                    keys.Add(lic.ProductKey);
-                ListViewItem item = new ListViewItem(dl.SerialNumber, 1);
-                item.SubItems.Add(String.Join(", ", keys.ToArray()));
-                item.Tag = dl;
-                this.lvLoggers.Items.Add(item);
-            }
-            this.lvLoggers.EndUpdate();
+                loggers.Add(Row(dl.SerialNumber, 1, dl, dl.Licenses.ConvertAll(lic => lic.ProductKey)));
+            FillList(this.lvProducts, products);
+            FillList(this.lvLoggers, loggers);
+        }
+
+        private static void FillList(ListView lv, List<ListViewItem> rows)
+        {
+            lv.BeginUpdate();
+            lv.Items.Clear();
+            lv.Items.AddRange(rows.ToArray());
+            lv.EndUpdate();
+        }
+
+        private static ListViewItem Row(string name, int image, object tag, List<string> licensed)
+        {
+            ListViewItem item = new ListViewItem(new string[] { name, String.Join(", ", licensed.ToArray()) }, image);
+            item.Tag = tag;
+            return item;
         }
 
         private void LicenseForm_Load(object sender, EventArgs e)
