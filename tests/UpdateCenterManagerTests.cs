@@ -22,11 +22,7 @@ namespace VelnoRio.Tests
 
         public UpdateCenterManagerTests()
         {
-            // Mono's registry is file-backed; keep these keys away from the machine's, and remove
-            // its folder if this test creates it (Mono keeps the first folder for the whole run).
-            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", folder + "-registry");
-            reg = Directory.Exists(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")) ? null : Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+            reg = OwnRegistry(folder);
             File.Delete(PathHelper.Path.UpdateSearchResultFile);
             service = UpdateManagerTests.StartService();
             Installer.Program.Install("ZENMETIX.UpdateCenter", "1.0.0.0", Path.Combine(folder, "uc"), "TestUpdateCenter");
@@ -46,6 +42,15 @@ namespace VelnoRio.Tests
             File.Delete(PathHelper.Path.UpdateSearchResultFile);
             Directory.Delete(folder, true);
             if (reg != null && Directory.Exists(reg)) Directory.Delete(reg, true);
+        }
+
+        // Mono's registry is file-backed; keeps the test's keys away from the machine's. Gives the
+        // registry folder to remove if the test creates it (Mono keeps the first folder for the whole run).
+        internal static string OwnRegistry(string folder)
+        {
+            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
+                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", folder + "-registry");
+            return Directory.Exists(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")) ? null : Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
         }
 
         // Runs a search to its end; gives the events in the order they came.

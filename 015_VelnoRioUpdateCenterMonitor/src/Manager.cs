@@ -103,11 +103,7 @@ namespace VelnoRio.UpdateCenter.Monitor {
 			// avvio il controllo su quegli aggiornamenti
 			try {
 
-				// A true result means updates were found, so the UI must reload its model.
-				bool ts = ucm.ScheduledSearchOfUpdates();
-				if (ts) {
-					this.SendMessage((uint)ucm.RELOAD_MESSAGE);
-				}
+				ucm.ScheduledSearchOfUpdates();
 
 			} catch {}
 		}
@@ -120,10 +116,7 @@ namespace VelnoRio.UpdateCenter.Monitor {
 			// avvio il controllo su quegli aggiornamenti
 			try {
 
-				bool ts = ucm.ManualSearchOfUpdates();
-				if (ts) {
-					this.SendMessage((uint)ucm.RELOAD_MESSAGE);
-				}
+				ucm.ManualSearchOfUpdates();
 
 			} catch {}
 		}
@@ -135,6 +128,11 @@ namespace VelnoRio.UpdateCenter.Monitor {
 		}
 
 		void ucm_SearchCompleted(object sender, EventArgs e) {
+			// The search runs on a worker thread and has ended here: if it found updates, the UI
+			// must reload its model.
+			if (ucm.ProductStatus == UpdateCenterManager.ProductStatusValues.UpdateWarning) {
+				this.SendMessage((uint)ucm.RELOAD_MESSAGE);
+			}
 			main.ShowNotification();
 		}
 
