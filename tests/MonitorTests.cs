@@ -93,7 +93,7 @@ namespace VelnoRio.Tests
             return new[] { Get<NotifyIcon>("notifyIcon1").Text, popup.Content.Text };
         }
 
-        // Runs act, which opens a modal window, and answers that window with answer.
+        // Runs act, which opens a modal window on this thread, and answers that window with answer.
         static Form Answer(Action act, Action<Form> answer)
         {
             Form dialog = null;
@@ -101,7 +101,7 @@ namespace VelnoRio.Tests
             {
                 t.Tick += (s, e) =>
                 {
-                    dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+                    dialog = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && !f.InvokeRequired);
                     if (dialog == null) return;
                     t.Stop();
                     answer(dialog);
