@@ -16,8 +16,8 @@ namespace VelnoRio.Tests
     public class UpdateCenterManagerTests : IDisposable
     {
         const string Root = @"SOFTWARE\ZENMETIX-Renririx\";
-        readonly HttpListener service;
-        readonly string folder = Path.Combine(Path.GetTempPath(), "ucm-" + Guid.NewGuid().ToString("N"));
+        internal readonly HttpListener service;
+        internal readonly string folder = Path.Combine(Path.GetTempPath(), "ucm-" + Guid.NewGuid().ToString("N"));
         readonly string reg;
 
         public UpdateCenterManagerTests()

@@ -40,7 +40,7 @@ namespace VelnoRio.Tests
             return port;
         }
 
-        static void PointAt(int port)
+        internal static void PointAt(int port)
         {
             VelnoRio.Lib2.Update.Properties.Settings.Default["VelnoRio_Lib2_Update_ZENMETIX_WSSupport_UpdateManagerWS"] =
                 "http://127.0.0.1:" + port + "/UpdateManagerWS.asmx";

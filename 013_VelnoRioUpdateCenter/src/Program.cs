@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Threading;
 using Nevron;
-using ZENMETIX.Lib2.ProductBase;
+using VelnoRio.Lib2.ProductBase;
 
 namespace VelnoRio.UpdateCenter
 {
