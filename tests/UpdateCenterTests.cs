@@ -36,6 +36,9 @@ namespace VelnoRio.Tests
 
         public void Dispose()
         {
+            // the Sample installer registers under its own code
+            using (RegistryKey k = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZENMETIX-Renririx\Products", true))
+                k.DeleteValue("ZENMETIX.Sample", false);
             products.Dispose();
             foreach (string file in new[] { "Sample-1.1.0.0.sh", "UpdateCenter-2.0.0.0.sh" })
                 File.Delete(Path.Combine(VelnoRio.UpdateCenter.Library.PathHelper.Path.TempFolder, file));
