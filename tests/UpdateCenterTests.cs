@@ -30,18 +30,23 @@ namespace VelnoRio.Tests
         {
             this.servers = servers;
             Installer.Program.Install("ZENMETIX.Sample", "1.0.0.0", null, "TestSample");
-            // the installer scripts run the installer stand-in from here
-            Environment.SetEnvironmentVariable("INSTALLER", typeof(Installer.Program).Assembly.Location);
         }
 
         public void Dispose()
         {
-            // the Sample installer registers under its own code
+            // the downloaded installers register under their own codes
             using (RegistryKey k = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\ZENMETIX-Renririx\Products", true))
-                k.DeleteValue("ZENMETIX.Sample", false);
+                foreach (string key in new[] { "ZENMETIX.Sample", "ZENMETIX.UpdateCenter" })
+                    k.DeleteValue(key, false);
             products.Dispose();
-            foreach (string file in new[] { "Sample-1.1.0.0.sh", "UpdateCenter-2.0.0.0.sh" })
+            foreach (string file in new[] { "ZENMETIX.Sample-1.1.0.0.exe", "ZENMETIX.UpdateCenter-2.0.0.0.exe" })
                 File.Delete(Path.Combine(VelnoRio.UpdateCenter.Library.PathHelper.Path.TempFolder, file));
+        }
+
+        // The FTP server offers the installer stand-in as the product's setup program, as the build's ftp/ does.
+        void Offer(string name)
+        {
+            File.Copy(typeof(Installer.Program).Assembly.Location, Path.Combine(servers.Root, name), true);
         }
 
         static string R(string name)
@@ -98,16 +103,11 @@ namespace VelnoRio.Tests
         static readonly Action<Form> CloseWhenDone = When(f => Modal.Find<Button>(f, "bAbort").DialogResult != DialogResult.Cancel, f => Modal.Find<Button>(f, "bAbort").PerformClick());
 
         // The download dialog starts when activated (Xvfb has no window manager to do it); once it is
-        // done, the user makes the downloaded installer executable (see README) and closes it.
+        // done, the user closes it.
         static void Download(Form f)
         {
             Call(f, "OnActivated", EventArgs.Empty);
-            When(g => Modal.Find<Button>(g, "bAbort").DialogResult != DialogResult.None, g =>
-            {
-                foreach (string file in Directory.GetFiles(VelnoRio.UpdateCenter.Library.PathHelper.Path.TempFolder, "*.sh"))
-                    Process.Start("chmod", "+x " + file).WaitForExit();
-                Modal.Find<Button>(g, "bAbort").PerformClick();
-            })(f);
+            When(g => Modal.Find<Button>(g, "bAbort").DialogResult != DialogResult.None, g => Modal.Find<Button>(g, "bAbort").PerformClick())(f);
         }
 
         [Fact]
@@ -143,7 +143,7 @@ namespace VelnoRio.Tests
         [Fact]
         public void DoubleClickDownloadsAndRunsTheInstallerAndTheRowShowsUpdated()
         {
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ftp", "Sample-1.1.0.0.sh"), Path.Combine(servers.Root, "Sample-1.1.0.0.sh"), true);
+            Offer("ZENMETIX.Sample-1.1.0.0.exe");
             using (UpdatesForm uf = Start())
             {
                 Select(uf, "Sample");
@@ -157,13 +157,14 @@ namespace VelnoRio.Tests
         [Fact]
         public void EnterOnTheUpdateCenterClosesItAndStartsItsInstaller()
         {
-            string marker = Path.Combine(products.folder, "updated");
-            File.WriteAllText(Path.Combine(servers.Root, "UpdateCenter-2.0.0.0.sh"), "#!/bin/sh\ntouch " + marker + "\n");
+            Offer("ZENMETIX.UpdateCenter-2.0.0.0.exe");
             UpdatesForm uf = Start();
             Select(uf, "UpdateCenter");
             Assert.Equal(new[] { R("SlefUpdate") }, Modal.Run(() => Call(Modal.Find<ListView>(uf, "lvProducts"), "OnKeyUp", new KeyEventArgs(Keys.Return)), f => { }, Download));
             Assert.True(uf.IsDisposed);
-            for (int i = 0; !File.Exists(marker); i++)
+            // the installer, another process, writes the new version's program
+            string program = Path.Combine(products.folder, "uc", "bin", "ZENMETIX.UpdateCenter.exe");
+            for (int i = 0; FileVersionInfo.GetVersionInfo(program).FileVersion != "2.0.0.0"; i++)
             {
                 Assert.True(i < 100);
                 Thread.Sleep(100);

@@ -69,7 +69,7 @@ namespace VelnoRio.Tests
             var v = Assert.IsType<GetVersionCompletedEventArgs>(Query("1.0.0.0")).Versions;
             Assert.Equal("2.1.0.0", v[0].TextVersion);
             Assert.Equal("2.0.0.0", v[1].TextVersion);
-            Assert.Equal("ftp://user:pass@127.0.0.1/UpdateCenter-2.0.0.0.sh", v[1].LocalUrl("en").Url);
+            Assert.Equal("ftp://user:pass@127.0.0.1/ZENMETIX.UpdateCenter-2.0.0.0.exe", v[1].LocalUrl("en").Url);
         }
 
         [Fact]

@@ -47,7 +47,7 @@ namespace VelnoRio.Tests
                 Assert.Equal(RunExit.Updated, Verdict("2.1.0.0").Result);
                 UpdateSingleProductEventArgs free = Verdict("1.0.0.0");
                 Assert.Equal(RunExit.ToUpdate, free.Result);
-                Assert.Equal("ftp://user:pass@127.0.0.1/UpdateCenter-2.0.0.0.sh", free.VerLink);
+                Assert.Equal("ftp://user:pass@127.0.0.1/ZENMETIX.UpdateCenter-2.0.0.0.exe", free.VerLink);
                 Assert.Equal(RunExit.ToUpdateForPayment, Verdict("0.5.0.0").Result);
             }
             Assert.Equal(RunExit.Error, Verdict("2.1.0.0").Result);

@@ -5,7 +5,8 @@
 // Run again with another version, it replaces the program and the registered version; without a
 // FOLDER it installs where KEY is registered.
 // Start: mono Installer.exe KEY VERSION [FOLDER [CODE]]   (CODE defaults to KEY; HKLM needs root
-// or MONO_REGISTRY_PATH)
+// or MONO_REGISTRY_PATH). A copy named KEY-VERSION.exe, as the FTP server offers it (the build puts
+// them in ftp/ beside it), takes KEY and VERSION from its name when run without arguments.
 using System;
 using System.IO;
 using System.Reflection;
@@ -18,6 +19,11 @@ namespace Installer
     {
         public static void Main(string[] args)
         {
+            if (args.Length == 0)
+            {
+                string name = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location);
+                args = new[] { name.Substring(0, name.LastIndexOf('-')), name.Substring(name.LastIndexOf('-') + 1) };
+            }
             Install(args[0], args[1], args.Length > 2 ? args[2] : null, args.Length > 3 ? args[3] : args[0]);
         }
 
