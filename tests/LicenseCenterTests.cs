@@ -28,8 +28,7 @@ namespace VelnoRio.Tests
 
         public LicenseCenterTests()
         {
-            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "registry-" + Guid.NewGuid().ToString("N")));
+            UpdateCenterManagerTests.OwnRegistry(dir);
             LicenceInstaller.Program.Install(code, key, key + "0.lic", key + "3ML0412.lic", key + "3ML0519.lic");
             Directory.CreateDirectory(dir);
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);

@@ -116,9 +116,7 @@ namespace VelnoRio.Tests
         {
             // Mono's registry is file-backed; keep these keys away from the machine's
             // (Mono keeps the first folder for the whole run: remove it if this test creates it)
-            if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-                Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "registry-" + Guid.NewGuid().ToString("N")));
-            string reg = Directory.Exists(Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH")) ? null : Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH");
+            string reg = UpdateCenterManagerTests.OwnRegistry(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
             string native = "test" + Guid.NewGuid().ToString("N"), wow = "test" + Guid.NewGuid().ToString("N"); // Mono lists key names in lower case
             string nativeKey = @"SOFTWARE\ZENMETIX-Renririx\" + native, wowKey = @"SOFTWARE\Wow6432Node\ZENMETIX-Renririx\" + wow;
             try
