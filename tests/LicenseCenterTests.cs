@@ -31,10 +31,7 @@ namespace VelnoRio.Tests
             UpdateCenterManagerTests.OwnRegistry(dir);
             LicenceInstaller.Program.Install(code, key, key + "0.lic", key + "3ML0412.lic", key + "3ML0519.lic");
             Directory.CreateDirectory(dir);
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            int port = UpdateManagerTests.FreePort();
             service = LicenceService.Program.Start(port);
             VelnoRio.LicenseCenter.Properties.Settings.Default["VelnoRio_LicenseCenter_ZENMETIX_LicenseWSSupport_WSuplfile"] = "http://127.0.0.1:" + port + "/WSuplfile.asmx";
         }

@@ -31,7 +31,7 @@ namespace VelnoRio.Tests
 
         public void Dispose() { service.Close(); }
 
-        static int FreePort()
+        internal static int FreePort()
         {
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();

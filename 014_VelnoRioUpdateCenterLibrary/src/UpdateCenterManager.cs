@@ -288,7 +288,15 @@ namespace VelnoRio.UpdateCenter.Library
                 previousStatus = productStatus = GetProductStatus(found);
                 previousProducts = found;
             }
-            Write();
+            try
+            {
+                Write();
+            }
+            catch (Exception ex)
+            {
+                // The result stands even when it cannot be saved
+                errorMessage = ex.Message;
+            }
             Raise(SearchCompleted, EventArgs.Empty);
         }
 
