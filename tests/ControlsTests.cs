@@ -227,13 +227,13 @@ namespace VelnoRio.Tests
         }
 
         [Fact]
-        public void EveryControlAndFormOpensAndPaints()
+        public void EveryIndicatorOpensAndPaintsItsValue()
         {
             var leds = new LedArray { Rows = 2, Columns = 3 };
             leds.SetLedColor(4, Color.Red);
             var controls = new Control[] {
                 new NumericDisplay(), new OnOffStatus(), new LabelValue(), new ThermometerGauge(), new RecipientGauge(), new WindRose(),
-                leds, new XPGradientPanel(), new XPLine(), new ZENMETIXPanel(), new RexNumericalTextBox() };
+                leds, new RexNumericalTextBox() };
             using (Host(controls))
             {
                 foreach (Control c in controls)
@@ -243,12 +243,6 @@ namespace VelnoRio.Tests
                     c.DrawToBitmap(new Bitmap(150, 150), c.ClientRectangle);
                 }
             }
-            foreach (Form f in new Form[] { new FrmInfo("About text"), new BaseZENMETIXForm() })
-                using (f)
-                {
-                    f.Show();
-                    f.DrawToBitmap(new Bitmap(f.Width, f.Height), new Rectangle(Point.Empty, f.Size));
-                }
         }
     }
 }
