@@ -252,9 +252,13 @@ namespace VelnoRio.Tests
             return (T)parent.Controls.Find(name, true).Single();
         }
 
-        // Answers a file dialog as a user typing the file name and pressing Open or Save.
+        // Answers a file dialog as a user typing the file name and pressing Open or Save. Mono's dialog
+        // falls back to the desktop folder when its last folder is gone (a test's removed temporary
+        // folder) and then refuses every name while that folder is missing, as on a machine without a
+        // desktop: a desktop folder is there, as on a user's machine.
         public static Action<Form> File(string name)
         {
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
             return f =>
             {
                 object dialog = Field(f, "owner");
