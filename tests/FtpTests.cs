@@ -101,6 +101,16 @@ namespace VelnoRio.Tests
         }
 
         [Fact]
+        public void QuoteCommandGetsItsReply()
+        {
+            using (FtpClient client = Login())
+            {
+                client.CommandReceiveTimeout = 5000;
+                Assert.StartsWith("200", client.SendQuoteCommand("NOOP"));
+            }
+        }
+
+        [Fact]
         public void MakeChangeAndRemoveDirectories()
         {
             using (FtpClient client = Login())

@@ -37,6 +37,8 @@ namespace VelnoRio.Tests
             // hydrostatic reduction with virtual temperature: 950 hPa at 500 m, 30 °C
             Assert.Equal(1004.77, MeteoMath.StationToSeaLevelPressure(950, 500, 30, 30, 0), 0.1);
             Assert.Equal(1003.84, MeteoMath.StationToSeaLevelPressure(950, 500, 30, 30, 100), 0.1);
+            // the barometric reduction's humidity term: e * (2.8322e-9 h² + 2.225e-5 h + 0.10743)
+            Assert.Equal(MeteoMath.ActualVaporPressure(20, 80) * (2.8322e-9 * 2500 * 2500 + 2.225e-5 * 2500 + 0.10743), MeteoMath.HumidityCorrection(20, 2500, 80), 9);
         }
 
         [Fact]
@@ -57,6 +59,11 @@ namespace VelnoRio.Tests
             w.GammaN = 5000;
             Assert.True(w.GetBestFit(x, y, 5.3174, 1, 4, 0.01, Weibull.BestFitModes.EnergyPattern, Weibull.GammaModes.Simplified));
             Assert.Equal(2.0, w.K, 0.02);
+            // two bins 2 m/s wide
+            double[] x2 = { 4, 6 }, y2 = Array.ConvertAll(x2, v => w.GetValueFromKC(v, 2, 6, 2));
+            Assert.True(w.GetBestFit(x2, y2, 5.3174, 1, 4, 0.01, Weibull.BestFitModes.MeanSquare, Weibull.GammaModes.Iterative), w.LastError);
+            Assert.Equal(2.0, w.K, 0.02);
+            Assert.Equal(6.0, w.C, 0.05);
         }
 
         [Fact]
@@ -98,6 +105,10 @@ namespace VelnoRio.Tests
             Assert.Equal(new[] { 3.0, 2, 4, 1 }, new[] { sc.Average, sc.Min, sc.Max, sc.StdDev });
             sc.InsertValue(0); // window 3, 4, 0
             Assert.Equal(new[] { 0.0, 4 }, new[] { sc.Min, sc.Max });
+            sc = new StatisticalCalc(4);
+            foreach (double v in new[] { 2.0, 4, 8, 11 }) sc.InsertValue(v);
+            sc.Size = 4; // the same size keeps the window and its statistics
+            Assert.Equal(new[] { 6.25, 2, 11 }, new[] { sc.Average, sc.Min, sc.Max });
             MinAveMax mam = StatisticalCalc.GetMinAveMax(new[] { 1.0, -999, 5 }, -999);
             Assert.Equal(new[] { 1.0, 3, 5 }, new[] { mam.Min, mam.Ave, mam.Max });
             Assert.Equal(2.0 / 3, StatisticalCalc.GetMinAveMaxValid(new[] { 1.0, -999, 5 }, -999).Valid, 9);

@@ -1,6 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using System.Xml;
 using Microsoft.Win32;
@@ -59,6 +64,44 @@ namespace VelnoRio.Tests
                 Assert.False(LSIXMLSerializer.Serializer.Deserialize(file + ".missing", new Doc()));
             }
             finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void DecryptGivesBackTheTextOnly()
+        {
+            byte[] text = Encoding.ASCII.GetBytes("licence DAS3 0001");
+            Assert.Equal(text, CryptoHelper.DecryptBytes(CryptoHelper.EncryptBytes(text, "pass", "salt value"), "pass", "salt value"));
+        }
+
+        [Fact]
+        public void CountOnBitsOfANegativeValue()
+        {
+            int count = 0;
+            var counting = new Thread(() => count = Conversion.CountOnBits(-1)) { IsBackground = true };
+            counting.Start();
+            Assert.True(counting.Join(5000));
+            Assert.Equal(32, count);
+        }
+
+        [Fact]
+        public void QueueOverrunKeepsTheNewestBytes()
+        {
+            var q = new ByteCircularQueue(8);
+            q.Enqueue(new byte[] { 1, 2, 3, 4, 5, 6 });
+            q.Dequeue(5);
+            q.Enqueue(new byte[] { 7, 8, 9, 10, 11 });
+            q.Enqueue(new byte[] { 12, 13, 14 }); // passes the read index without crossing the end
+            Assert.Equal(new byte[] { 8, 9, 10, 11, 12, 13, 14 }, q.Dequeue(100));
+        }
+
+        [Fact]
+        public void NetworkDeviceWithoutIPv4HasNoAddress()
+        {
+            List<NetworkDevice> devices = new NetworkDeviceManager().GetNetworkDeviceList();
+            Assert.Contains(devices, d => IPAddress.IsLoopback(d.Address));
+            foreach (NetworkInterface nic in NetworkInterface.GetAllNetworkInterfaces())
+                if (!nic.GetIPProperties().UnicastAddresses.Any(a => a.Address.AddressFamily == AddressFamily.InterNetwork))
+                    Assert.All(devices.Where(d => d.SettingId == nic.Id), d => Assert.Equal(IPAddress.Any, d.Address));
         }
 
         [Fact]

@@ -734,10 +734,10 @@ namespace ComponentSpace.Ftp
 			{
 				Ftp.TraceEntry(className, "SendQuoteCommand", command);
 
-				// The command string is sent exactly as given. The raw reply is returned without
+				// The command string is sent as given, ended by the line terminator. The raw reply is returned without
 				// any reply-code check, so server errors come back as text and only connection
 				// failures throw.
-				ftpCommandConnection.Send(command, null);
+				ftpCommandConnection.Send(command + FtpCommand.lineTerminator, null);
 				reply = ftpCommandConnection.ReceiveCommandReplyString();
 
 				return reply;

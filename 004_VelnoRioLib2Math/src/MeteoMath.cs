@@ -311,8 +311,7 @@ namespace VelnoRio.Lib2.Math
         public static double HumidityCorrection(double currentTempC, double elevationM, int humidity)
         {
             double vaporPressure = ActualVaporPressure(currentTempC, humidity);
-            // Sqrt of a negative elevation returns NaN.
-            return vaporPressure * (.00000000283220 * System.Math.Sqrt(elevationM) + .0000222500000 * elevationM + .1074300);
+            return vaporPressure * (.00000000283220 * elevationM * elevationM + .0000222500000 * elevationM + .1074300);
         }
 
         /// <summary>

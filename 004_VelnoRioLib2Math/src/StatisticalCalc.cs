@@ -31,6 +31,7 @@ namespace VelnoRio.Lib2.Math
             set 
             {
                 if (value < 1) throw new ArgumentOutOfRangeException("Value must be greater than 0", "Size");
+                if (value == dca.Size) return;
                 dca.Size = value;
                 SetInitialCondition();
             }

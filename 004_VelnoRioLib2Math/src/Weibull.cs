@@ -30,7 +30,7 @@ namespace VelnoRio.Lib2.Math
                 double KtoTest = 0, CToTest = 0;
                 double i, k0 = 1000.0, ke = 0, dx = 1;
 
-                if (x.Length >= 2) dx = x[2] - x[1];
+                if (x.Length >= 2) dx = x[1] - x[0];
 
                 for (i = 1.0; i < 4; i++)
                     if ((kstep * (System.Math.Pow(10.0, (i)))) >= 1.0) { k0 = (System.Math.Pow(10.0, (i))); break; }

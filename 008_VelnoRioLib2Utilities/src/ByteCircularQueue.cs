@@ -44,10 +44,10 @@ namespace VelnoRio.Lib2.Utilities
 			bufWriteIdx += positions;
 			if (bufWriteIdx >= buf.Length)
 				bufWriteIdx -= buf.Length;
-			// check if wrap around
-			if ((bufWriteIdx < oldW) && (bufReadIdx <= bufWriteIdx))
+			// check if the write reached or passed the read index
+			if (((bufReadIdx > oldW) ? bufReadIdx - oldW : bufReadIdx - oldW + buf.Length) <= positions)
 			{
-				// The write wrapped onto unread data, so the oldest bytes are dropped. Read moves
+				// The write ran onto unread data, so the oldest bytes are dropped. Read moves
 				// to just past write, leaving size - 1 bytes available.
 				overrun = true;
 				bufReadIdx = bufWriteIdx + 1;

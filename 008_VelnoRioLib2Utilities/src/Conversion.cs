@@ -394,7 +394,7 @@ namespace VelnoRio.Lib2.Utilities
             {
                 if ((value & 1) != 0)
                     count++;
-                value >>= 1;
+                value >>>= 1;
             }
             return count;
         }

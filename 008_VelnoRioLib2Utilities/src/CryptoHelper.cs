@@ -33,9 +33,10 @@ namespace VelnoRio.Lib2.Utilities
             MemoryStream mem = new MemoryStream(encryptedBytes);
             CryptoStream crystr = new CryptoStream(mem, enc, CryptoStreamMode.Read);
             byte[] organicBytes = new byte[encryptedBytes.Length];
-            crystr.Read(organicBytes, 0, organicBytes.Length);
+            int count = crystr.Read(organicBytes, 0, organicBytes.Length);
             mem.Close();
             crystr.Close();
+            System.Array.Resize(ref organicBytes, count);
             return organicBytes;
         }
     }

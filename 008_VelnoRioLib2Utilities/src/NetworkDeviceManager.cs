@@ -38,12 +38,9 @@ namespace VelnoRio.Lib2.Utilities
         public List<NetworkDevice> GetNetworkDeviceList()
         {
             NetworkInterface[] nics = NetworkInterface.GetAllNetworkInterfaces();
-            // One array is reused for every adapter; the device constructor copies only element 0,
-            // so reuse is harmless, but an adapter with no unicast addresses inherits the previous
-            // adapter's IPv4 address.
-            IPAddress[] ipAddresses = new IPAddress[1];
             for (int i = 0; i < nics.Length; i++)
             {
+                IPAddress[] ipAddresses = new IPAddress[] { IPAddress.Parse("0.0.0.0") };
                 // Only adapters that expose IPv4 properties are listed.
                 if (nics[i].GetIPProperties().GetIPv4Properties() != null)
                 {
