@@ -153,6 +153,19 @@ namespace VelnoRio.Tests
         }
 
         [Fact]
+        public void CustomDateFormatPreviewFollowsTyping()
+        {
+            var full = new DataFormatOptionsControl();
+            using (Host(full))
+            {
+                var tb = (TextBox)typeof(DataFormatOptionsControl).GetField("tbCustomDateFormat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(full);
+                foreach (char key in "HH:mm") tb.Text += key; // "H" alone is no valid format
+                var preview = (Label)typeof(DataFormatOptionsControl).GetField("lDateExample", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(full);
+                Assert.Matches(@"^\d\d:\d\d$", preview.Text);
+            }
+        }
+
+        [Fact]
         public void GaugeShowsValuesAndAlarms()
         {
             var gauge = new CircleGauge270 { Size = new Size(200, 200) };

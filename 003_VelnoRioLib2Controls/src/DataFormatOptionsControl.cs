@@ -233,7 +233,14 @@ namespace VelnoRio.Lib2.Controls
         private void tbCustomDateFormat_TextChanged(object sender, EventArgs e)
         {
             // This runs on each keystroke and also on every assignment in SetDateTimeFormat.
-            lDateExample.Text = DateTime.Now.ToString(tbCustomDateFormat.Text);
+            try
+            {
+                lDateExample.Text = DateTime.Now.ToString(tbCustomDateFormat.Text);
+            }
+            catch (FormatException)
+            {
+                lDateExample.Text = string.Empty;
+            }
         }
 
         #region Componenti generati da Windows Form Designer

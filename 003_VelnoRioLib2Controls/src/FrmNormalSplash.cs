@@ -100,7 +100,6 @@ namespace VelnoRio.Lib2.Controls
 			InitializeComponent();
 		}
 
-		string t="1";
 		protected override void OnPaint(PaintEventArgs e) 
 		{
 			base.OnPaint(e);
@@ -113,8 +112,7 @@ namespace VelnoRio.Lib2.Controls
 			Graphics	g;
 			g = this.CreateGraphics();
 			System.Drawing.Brush b = new SolidBrush(System.Drawing.Color.Black);
-			g.DrawString(Application.ProductName+" "+Application.ProductVersion+" "+t,this.lName.Font,b,r,strFmt);
-			t= t+"1";
+			g.DrawString(Application.ProductName+" "+Application.ProductVersion,this.lName.Font,b,r,strFmt);
 		}
 
 		/// <summary>

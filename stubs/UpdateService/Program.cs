@@ -54,7 +54,8 @@ namespace UpdateService
                     HttpListenerContext ctx;
                     try { ctx = listener.GetContext(); }
                     catch (Exception) { return; }
-                    Answer(ctx, products);
+                    try { Answer(ctx, products); }
+                    catch (IOException) { } // the client has dropped its connection
                 }
             }) { IsBackground = true }.Start();
             return listener;
