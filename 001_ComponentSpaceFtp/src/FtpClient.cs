@@ -734,9 +734,9 @@ namespace ComponentSpace.Ftp
 			{
 				Ftp.TraceEntry(className, "SendQuoteCommand", command);
 
-				// The command string is sent as given, ended by the line terminator. The raw reply is returned without
-				// any reply-code check, so server errors come back as text and only connection
-				// failures throw.
+				// The command string is sent as given, ended by the line terminator. The raw reply
+				// is returned without any reply-code check, so server errors come back as text and
+				// only connection failures throw.
 				ftpCommandConnection.Send(command + FtpCommand.lineTerminator, null);
 				reply = ftpCommandConnection.ReceiveCommandReplyString();
 
