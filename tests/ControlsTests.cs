@@ -158,10 +158,9 @@ namespace VelnoRio.Tests
             var full = new DataFormatOptionsControl();
             using (Host(full))
             {
-                var tb = (TextBox)typeof(DataFormatOptionsControl).GetField("tbCustomDateFormat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(full);
+                var tb = (TextBox)full.Controls.Find("tbCustomDateFormat", true)[0];
                 foreach (char key in "HH:mm") tb.Text += key; // "H" alone is no valid format
-                var preview = (Label)typeof(DataFormatOptionsControl).GetField("lDateExample", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(full);
-                Assert.Matches(@"^\d\d:\d\d$", preview.Text);
+                Assert.Matches(@"^\d\d:\d\d$", full.Controls.Find("lDateExample", true)[0].Text);
             }
         }
 
