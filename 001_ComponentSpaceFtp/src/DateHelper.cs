@@ -404,8 +404,8 @@ namespace ComponentSpace.Ftp
 			// ArgumentOutOfRangeException rather than FtpException.
 			DateTime dateTime = new DateTime(year, month, day, hour, minute, 0);
 
-			// A date that is yet to occur is taken to be from the previous year.
-			if (dateTime > DateTime.Now)
+			// A date without a year that is yet to occur is taken to be from the previous year.
+			if (date.Split(' ').Length == 2 && dateTime > DateTime.Now)
 			{
 				dateTime = dateTime.AddYears(-1);
 			}
