@@ -346,7 +346,7 @@ namespace ComponentSpace.Ftp
 
 			// A directory has "<DIR>" in the size column, matched without regard to case, so its
 			// size stays 0.
-			bool isDirectory = items[i].ToLower().Equals(msdosDirectoryIndicator);
+			bool isDirectory = items[i].ToLowerInvariant().Equals(msdosDirectoryIndicator);
 			long size = 0;
 		
 			if (isDirectory)
