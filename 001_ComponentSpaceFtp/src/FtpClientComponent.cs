@@ -200,6 +200,8 @@ namespace ComponentSpace.Ftp
 					ftpClient.Dispose();
 				}
 			}
+
+			base.Dispose(disposing);
 		}
 
 		/// <summary>
