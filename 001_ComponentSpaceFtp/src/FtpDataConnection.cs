@@ -271,8 +271,8 @@ namespace ComponentSpace.Ftp
 				tcpClient.ReceiveBufferSize = receiveBufferSize;
 
 				// Linger is given in whole seconds, so the default 60000 ms becomes 60 s and any
-				// send timeout under 1000 ms becomes 0.
-				tcpClient.LingerState = new LingerOption(true, sendTimeout / 1000);
+				// send timeout under 1000 ms leaves linger off so the close stays graceful.
+				tcpClient.LingerState = new LingerOption(sendTimeout >= 1000, sendTimeout / 1000);
 				
 				Ftp.Trace("Connected to data port " + dataPort.ToString());
 			}
@@ -425,7 +425,7 @@ namespace ComponentSpace.Ftp
 				tcpClient.SendBufferSize = sendBufferSize;
 				tcpClient.ReceiveBufferSize = receiveBufferSize;
 
-				tcpClient.LingerState = new LingerOption(true, sendTimeout / 1000);
+				tcpClient.LingerState = new LingerOption(sendTimeout >= 1000, sendTimeout / 1000);
 
 				if (Ftp.TraceEnabled)
 				{
