@@ -309,7 +309,7 @@ namespace Vallerio.AppSettings
                         XmlPt.SetAttribute("value", GetValue(RuntimeHelpers.GetObjectValue(Obj), null, pi));
                     }
                 }
-                else if (Information.IsNothing(pi.PropertyType.GetInterface("System.Collections.IList")) == false)
+                else if (!pi.PropertyType.IsArray && Information.IsNothing(pi.PropertyType.GetInterface("System.Collections.IList")) == false)
                 {
                     XmlElement XmlPt = xmlDoc.CreateElement("property");
                     xln.AppendChild(XmlPt);
