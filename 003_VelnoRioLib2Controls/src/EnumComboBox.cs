@@ -56,11 +56,18 @@ namespace VelnoRio.Lib2.Controls
             if (!tyEnum.IsEnum)
                 throw new ArgumentException("Type is not Enum", "tyEnum");
             Array arrayValues = Enum.GetValues(tyEnum);
-            // The range is taken from the first and last entries of Enum.GetValues, which are
-            // ordered by unsigned magnitude, so negative members fall outside the range; casting
-            // to int also assumes an int-backed enum.
-            this.Fill(tyEnum, (int)arrayValues.GetValue(0), 
-                            (int)arrayValues.GetValue(arrayValues.GetUpperBound(0)), toSort);
+            // The range spans the smallest and largest member values, since Enum.GetValues is
+            // ordered by unsigned magnitude; casting to int also assumes an int-backed enum.
+            int minValue = int.MaxValue;
+            int maxValue = int.MinValue;
+            foreach (object v in arrayValues) {
+                int iv = (int)v;
+                if (iv < minValue)
+                    minValue = iv;
+                if (iv > maxValue)
+                    maxValue = iv;
+            }
+            this.Fill(tyEnum, minValue, maxValue, toSort);
         }
 
         /// <summary>
