@@ -145,7 +145,7 @@ namespace VelnoRio.Lib2.Controls
     private int GetLedNrByPos(Point pos)
     {
       // A zero ledSize would divide by zero below, so no led is reported.
-      if (ledSize == 0)
+      if (ledSize == 0 || LedCount == 0)
         return -1;
       // The 2-pixel margin matches the paint origin, and each index is capped at its last cell, so
       // the slack at the right or bottom edge maps to the last led. With ledSize 20 and X 45, the
@@ -199,6 +199,8 @@ namespace VelnoRio.Lib2.Controls
         }
       }
       ledInfos = tmpLedInfos;
+      if (lastPointedLed >= ledInfos.Length)
+        lastPointedLed = -1;
     }
     private void CalcSize()
     {
