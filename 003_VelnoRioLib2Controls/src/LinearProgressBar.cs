@@ -129,7 +129,7 @@ namespace VelnoRio.Lib2.Controls {
       }
 
       // Convert.ToInt32 rounds half to even, so 12.5 becomes 12.
-      var bval = Convert.ToInt32((this.val - this.coB) / this.coA);
+      var bval = this.coA == 0 ? 0 : Convert.ToInt32((this.val - this.coB) / this.coA);
       this.pb.Value = bval;
 
       SetWarningState();
@@ -137,7 +137,7 @@ namespace VelnoRio.Lib2.Controls {
 
     public void SetMeanValue(bool fireEvent) {
       this.val = (this.minVal + this.maxVal) / 2;
-      int bval = Convert.ToInt32((this.val - this.coB) / this.coA);
+      int bval = this.coA == 0 ? 0 : Convert.ToInt32((this.val - this.coB) / this.coA);
       this.pb.Value = bval;
 
       this.outFoRange = false;
