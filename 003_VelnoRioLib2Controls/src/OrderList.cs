@@ -250,6 +250,7 @@ namespace VelnoRio.Lib2.Controls
 			// The array is kept by reference, so OrderItems and the sort button write the new
 			// order straight into the caller's array.
 			items = it;
+			lbItems.Items.Clear();
 			if (items != null)
 			{
 				for (int i = 0; i < items.Length; i++)
@@ -318,6 +319,7 @@ namespace VelnoRio.Lib2.Controls
 		{
 			// Without a comparer, every element must implement IComparable or Array.Sort throws
 			// InvalidOperationException. The list box is then rebuilt from the sorted array.
+			if (items == null) return;
 			Array.Sort<object>(items);
 			this.lbItems.SuspendLayout();
 			this.lbItems.Items.Clear();
