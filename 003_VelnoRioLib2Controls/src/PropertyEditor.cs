@@ -314,7 +314,7 @@ namespace VelnoRio.Lib2.Controls
                 else
                 {
                     width1 = width2;
-                    width2 = width2 + this.Columns[SubItemsSelected].Width;
+                    width2 = width2 + (SubItemsSelected + 1 < this.Columns.Count ? this.Columns[SubItemsSelected + 1].Width : 0);
                 }
             }//for i
             //scelto un SubItems[1], quindi abilitato per editing
@@ -390,6 +390,7 @@ namespace VelnoRio.Lib2.Controls
                     nudBox.DecimalPlaces = nud.DecimalPlaces;
                     nudBox.Minimum = nud.Minimum;
                     nudBox.Maximum = nud.Maximum;
+                    nudBox.CausesValidation = true;
                     nudBox.Show();
                     // NumericUpDown throws when Value is outside Minimum..Maximum. A shown text
                     // out of range raises the error instead, and the box is shown without its
@@ -661,6 +662,7 @@ namespace VelnoRio.Lib2.Controls
         {
             if (e.KeyChar == 27)//ESC PRESSED
             {
+                this.nudBox.CausesValidation = false;
                 this.nudBox.Hide();
                 return;
             }//if ESC pressed
