@@ -39,6 +39,7 @@ namespace VelnoRio.Lib2.Controls
 			// culture's decimal separator, so "1,5" is typable where a comma is the separator.
 			String reg = @"[-+0-9eE"+nf.NumberDecimalSeparator+"]+";
 			rnum = new Regex(reg);
+			this.RegExpression = String.Empty;
 
 		}
 		#endregion RexNumericalTextBox
