@@ -334,6 +334,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 		/// derived from that side, so every Recalc step must follow this assignment.
 		/// </summary>
 		protected override void OnResize(System.EventArgs e) {
+			base.OnResize(e);
 			int s;
 			Rectangle r=this.ClientRectangle;
 			s=System.Math.Min(r.Width,this.ClientRectangle.Height);
