@@ -26,7 +26,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
         private ToolTip toolTip;
         private ControlLevelItem curLevel;
         private int oldsize;
-        private int dimPercSep;
+        private int dimPercSep = 70;
         private Image curImage;
         private bool isUnder = true;
         private DateTime vDate;
@@ -113,7 +113,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
                 else
                     actTest = actTest + " " + curLevel.Text;
             }
-            if (actTest != null && actTest != string.Empty)
+            if ((actTest != null && actTest != string.Empty) || this.curImage != null)
             {
                 // oldsize holds the ratio the cached font was last built with. A changed FontRatio
                 // forces a rebuild here. On the first paint oldsize is 0, so the font is always
