@@ -184,6 +184,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		/// </summary>
 		protected override void OnResize(System.EventArgs e)
 		{
+			base.OnResize(e);
 			RecalcNumericValuePosition();
 			RecalcFont();
 			Invalidate();
@@ -310,9 +311,10 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			}
 			set
 			{
-				// The caption changes the layout only at the next resize; here it only triggers a
+				// The caption changes the layout, so the display is repositioned before the
 				// repaint.
 				base.Text = value;
+				RecalcNumericValuePosition();
 				Invalidate();
 			}
 		}
