@@ -212,14 +212,13 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
         }
 
         /// <summary>
-        /// Both paths use scaleMaximum - scaleMinimum as the level. With the default 0..100 scale
-        /// this is the top of the tank. With a scale that does not start at zero it maps to a
-        /// different height, and the paths are only rebuilt on resize.
+        /// Both paths use scaleMaximum as the level, which always maps to the top of the tank.
+        /// They depend only on the size, so they are rebuilt on resize.
         /// </summary>
         private void CreateFiguresPath()
         {
-            recipientFrontPath = LevelPath(scaleMaximum - scaleMinimum);
-            recipientInsidePath = SurfaceLevelPath(scaleMaximum - scaleMinimum);
+            recipientFrontPath = LevelPath(scaleMaximum);
+            recipientInsidePath = SurfaceLevelPath(scaleMaximum);
         }
 
         // Called when font or size change, computes new font dimensions 
@@ -499,6 +498,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             // The tank takes 60% of the width and 21/40 of the height. The perspective depth is a
             // fifth of the tank height.
             recipientWidth = ClientRectangle.Width * 6 / 10;
