@@ -245,7 +245,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 					// toward the centre as speed grows; e.g. roseWidth 200, speedMax 10, speed 5
 					// gives y = -100 + 50 = -50.
 					points[0].Y = ((int) (-roseWidth/2 + dirDecay[i].Speed*roseWidth/2/speedMax));
-					Color col = Color.FromArgb (dirDecay[i].Decay, ((dirDecay[i].Speed >=speedAlarm)?alarmColor:noAlarmColor));
+					Color col = Color.FromArgb (dirDecay[i].Decay, ((speedAlarm>0 && dirDecay[i].Speed >=speedAlarm)?alarmColor:noAlarmColor));
 					// A new brush is created for every fading direction on every paint, because
 					// colour and alpha differ per degree.
 					pBrush = new SolidBrush (col);
@@ -441,7 +441,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		{
 			// Alarm is strictly above speedAlarm, while the fading traces turn to the alarm colour
 			// at speeds equal to it as well.
-			return valueInfos[1].Value>speedAlarm;
+			return speedAlarm>0 && valueInfos[1].Value>speedAlarm;
 		}
 
 		protected override void OnMouseHover(EventArgs e)
