@@ -155,9 +155,13 @@ namespace VelnoRio.Lib2.Utilities
         //---------------------------------------------------------------------
         private void SetLocalPcSettings()
         {
-            // Only the decimal separator is taken from the culture; dataSep stays ",", which can
-            // equal the decimal separator in cultures that use a comma.
+            // Only the decimal separator is taken from the culture; dataSep stays "," unless it
+            // equals the decimal separator, in which case the culture's list separator is used.
             decimalSep = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            if (dataSep == decimalSep)
+            {
+                dataSep = System.Threading.Thread.CurrentThread.CurrentCulture.TextInfo.ListSeparator;
+            }
             digits = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalDigits;
             dateTimeFormat = DateFormats.Local;
 
