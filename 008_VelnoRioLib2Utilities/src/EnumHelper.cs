@@ -73,12 +73,18 @@ namespace VelnoRio.Lib2.Utilities
         }
 
         /// <summary>
-        /// GetValues is sorted by value, so this uses the full range from the lowest to the highest
-        /// member.
+        /// GetValues is sorted by unsigned magnitude, so this finds the lowest and the highest
+        /// member and uses the full range between them.
         /// </summary>
         public ArrayList Items() {
-            Array ar=Enum.GetValues(ty); //Sorted 
-            return Items((int)ar.GetValue(0), (int)ar.GetValue(ar.GetUpperBound(0)));
+            Array ar=Enum.GetValues(ty);
+            int min = int.MaxValue, max = int.MinValue;
+            foreach (object v in ar) {
+                int i = (int)v;
+                if (i < min) min = i;
+                if (i > max) max = i;
+            }
+            return Items(min, max);
         }
 
         /// <summary>
