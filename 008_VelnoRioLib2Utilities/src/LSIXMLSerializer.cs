@@ -588,6 +588,8 @@ namespace VelnoRio.Lib2.Utilities
                                             System.Collections.IList list = (System.Collections.IList)pi.GetValue(obj, null);
                                             foreach (object o in list)
                                             {
+                                                if (o == null)
+                                                    continue;
                                                 XmlElement f = xmlDoc.CreateElement("item");
                                                 xe.AppendChild(f);
                                                 // The name attribute is informational only. Parse
