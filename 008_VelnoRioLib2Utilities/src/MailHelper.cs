@@ -23,7 +23,7 @@ namespace VelnoRio.Lib2.Utilities
         /// <returns></returns>
         public static bool IsValidMail(string mail)
         {
-            Regex emailRegex = new Regex("^([\\w\\-\\.]+)@((\\[([0-9]{1,3}\\.){3}[0-9]{1,3}\\])|(([\\w\\-]+\\.)+)([a-zA-Z]{2,4}))$", RegexOptions.IgnoreCase);
+            Regex emailRegex = new Regex("^([\\w\\-\\.]+)@((\\[([0-9]{1,3}\\.){3}[0-9]{1,3}\\])|(([\\w\\-]+\\.)+)([a-zA-Z]{2,}))$", RegexOptions.IgnoreCase);
             // A null mail makes IsMatch throw rather than return false.
             return emailRegex.IsMatch(mail);        
         }
