@@ -186,6 +186,12 @@ namespace VelnoRio.Lib2.Utilities
                                 else if (minorVersion == 2 && productType > 1)
                                     return OSVersions.WindowsServer2012;
                                 break;
+                            case 10:
+                                if (minorVersion == 0 && productType == 1)
+                                    return OSVersions.Windows10;
+                                else if (minorVersion == 0 && productType > 1)
+                                    return OSVersions.WindowsServer2016;
+                                break;
                         }
 
                         break;
