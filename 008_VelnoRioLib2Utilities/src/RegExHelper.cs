@@ -26,10 +26,9 @@ namespace VelnoRio.Lib2.Utilities
         public static string MailAdress = @"^\w+([-+.']\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$";
         public static string TimeSpan = @"^([01]?\d|2[0-3]):[0-5]?\d:[0-5]?\d$";
         /// <summary>
-        /// The hour part only accepts digits 0 to 4 in the last position, so 05 to 09 and 15 to 19
-        /// fail.
+        /// The hour part accepts 0 to 24, with or without a leading zero.
         /// </summary>
-        public static string TimeSpanNoDay = @"^([0-2]?[0-4]):[0-5]?\d:[0-5]?\d$";
+        public static string TimeSpanNoDay = @"^([01]?\d|2[0-4]):[0-5]?\d:[0-5]?\d$";
         #endregion
         #region Regular Expression Support
         //---------------------------------------------------------------------
