@@ -126,7 +126,7 @@ namespace VelnoRio.Lib2.Utilities
                     if (EveryTime.TotalSeconds != 0)
                     {
                         if (tsCurrentTime >= StartTime && tsCurrentTime <= StopTime &&
-                            ((tsCurrentTime.TotalSeconds % EveryTime.TotalSeconds) == 0))
+                            (((tsCurrentTime - StartTime).TotalSeconds % EveryTime.TotalSeconds) == 0))
                         {
                             return true;
                         }
