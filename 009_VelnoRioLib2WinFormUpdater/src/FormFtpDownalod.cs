@@ -402,6 +402,8 @@ namespace VelnoRio.Lib2.WinForm.Updater
       if (this.isAbortButton) {
         // Closing the window while a download runs asks the same abort question as the button.
         AbortDownload();
+        // The form stays open until the run has really ended.
+        e.Cancel = this.isAbortButton;
       }
     }
 
