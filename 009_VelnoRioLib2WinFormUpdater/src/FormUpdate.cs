@@ -571,6 +571,8 @@ namespace VelnoRio.Lib2.WinForm.Updater
 				}
 				catch (Exception ex)
 				{
+					this.SetRunMode(FormUpdate.RunMode.Finish);
+					this.SetRunExit(FormUpdate.RunExit.Error);
 					MessageBox.Show(Properties.Resources.MSG_ERR + ex.Message, Properties.Resources.MSG_Error, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				}
 			}
