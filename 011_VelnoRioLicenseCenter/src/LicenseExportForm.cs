@@ -62,8 +62,8 @@ namespace VelnoRio.LicenseCenter
 			/// <returns>The result of the comparison. 0 if equal, -1 or 1 if either is greater</returns>
 			public int Compare(Object x, Object y)
 			{
-				// The comparison uses the text of the sort column's sub-item, so every item must
-				// have at least ColumnToSort + 1 sub-items, or the index throws.
+				// The comparison uses the text of the sort column's sub-item; an item without that
+				// sub-item compares as empty text.
 				int compareResult;
 
 				// Cast the objects to be compared to ListViewItem objects
@@ -71,7 +71,9 @@ namespace VelnoRio.LicenseCenter
 				ListViewItem listviewY = (ListViewItem)y;
 
 				// Compare the two items
-				compareResult = this.ObjectCompare.Compare(listviewX.SubItems[ColumnToSort].Text, listviewY.SubItems[ColumnToSort].Text);
+				string textX = ColumnToSort < listviewX.SubItems.Count ? listviewX.SubItems[ColumnToSort].Text : string.Empty;
+				string textY = ColumnToSort < listviewY.SubItems.Count ? listviewY.SubItems[ColumnToSort].Text : string.Empty;
+				compareResult = this.ObjectCompare.Compare(textX, textY);
 
 				// Calculate correct return value based on object comparison
 				if (OrderOfSort == SortOrder.Ascending)
