@@ -373,11 +373,20 @@ namespace VelnoRio.UpdateCenter
             // declines, Start throws.
             if (selfUpdateOnExit)
             {
-                Process installer = new Process();
-                installer.StartInfo.FileName = selfInstallerFile;
-                installer.StartInfo.Arguments = string.Empty;
-                installer.StartInfo.Verb = "runas";
-                installer.Start();
+                using (Process installer = new Process())
+                {
+                    installer.StartInfo.FileName = selfInstallerFile;
+                    installer.StartInfo.Arguments = string.Empty;
+                    installer.StartInfo.Verb = "runas";
+                    try
+                    {
+                        installer.Start();
+                    }
+                    catch (Win32Exception exc)
+                    {
+                        log.Warn("Self-update installer not started: " + exc.Message);
+                    }
+                }
             }
         }
         /// <summary>
