@@ -134,7 +134,9 @@ namespace VelnoRio.UpdateCenter.Library
                             }
                         }
                     }
-                    if (v.Revision < 0)
+                    if (v.Build < 0)
+                        v = new Version(v.Major, v.Minor, 0, 0);
+                    else if (v.Revision < 0)
                         v = new Version(v.Major, v.Minor, v.Build, 0);
 
                     return v.ToString();
