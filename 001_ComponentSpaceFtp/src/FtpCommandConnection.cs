@@ -269,8 +269,8 @@ namespace ComponentSpace.Ftp
 				this.tcpClient.SendTimeout = sendTimeout;
 				this.tcpClient.ReceiveTimeout = receiveTimeout;
 				// Close then waits up to this many seconds for unsent data; the default 60000 ms
-				// gives 60 s.
-				this.tcpClient.LingerState = new LingerOption(true, this.sendTimeout / 1000);
+				// gives 60 s, and under 1000 ms linger stays off so the close stays graceful.
+				this.tcpClient.LingerState = new LingerOption(this.sendTimeout >= 1000, this.sendTimeout / 1000);
 				// Disables Nagle buffering so short command lines go out at once.
 				this.tcpClient.NoDelay = true;
 				
