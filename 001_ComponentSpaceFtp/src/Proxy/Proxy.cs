@@ -2,6 +2,7 @@ namespace ComponentSpace.Ftp.Proxy
 {
 	using System;
 	using System.Net;
+	using System.Net.Sockets;
 	using System.Text;
 
 	/// <summary>
@@ -118,10 +119,18 @@ namespace ComponentSpace.Ftp.Proxy
 			}
 			catch (FormatException)
 			{
-				// Anything that is not an IP address literal is looked up by DNS.
+				// Anything that is not an IP address literal is looked up by DNS. The first IPv4
+				// address is used, or the first address if none is IPv4; an empty list throws here.
 				IPHostEntry hostEntry = Dns.GetHostEntry(serverAddress);
-				// Only the first address returned is used; an empty list throws here.
 				ipAddress = hostEntry.AddressList[0];
+				foreach (IPAddress address in hostEntry.AddressList)
+				{
+					if (address.AddressFamily == AddressFamily.InterNetwork)
+					{
+						ipAddress = address;
+						break;
+					}
+				}
 			}
 
 			return ipAddress;
