@@ -181,6 +181,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             // Resizing rebuilds the font immediately, because the font size depends on the client
             // width.
             RecalcFont();

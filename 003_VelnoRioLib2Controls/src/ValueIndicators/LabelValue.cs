@@ -156,6 +156,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		}
 		protected override void OnResize(System.EventArgs e)
 		{
+			base.OnResize(e);
 			this.RecalcFont();
 			this.Invalidate();
 		}		

@@ -315,6 +315,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			int minDiam = System.Math.Min(ClientRectangle.Width * 2, ClientRectangle.Height);
 			controlRect = new Rectangle(0, 0, minDiam / 2, minDiam);
 			borderOffset = minDiam / 60;

@@ -367,6 +367,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			Rectangle rect = this.ClientRectangle;
 			// The drawing area is the largest square fitting the client area; everything below
 			// scales from its side.
