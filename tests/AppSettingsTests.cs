@@ -62,6 +62,11 @@ namespace VelnoRio.Tests
                 Assert.Equal(new[] { "s0", "s1" }, Array.ConvertAll(dst.Slots, i => i.Name));
                 Assert.Equal("default", dst.Transient);
 
+                // an array of classes left null is not written, so reading keeps the slots there are
+                ComplexSettings.Write(file, new Cfg { Slots = null });
+                ComplexSettings.Read(file, dst);
+                Assert.Equal(new[] { "s0", "s1" }, Array.ConvertAll(dst.Slots, i => i.Name));
+
                 // empty arrays saved by Write read back as empty arrays
                 ComplexSettings.Write(file, new Cfg());
                 ComplexSettings.Read(file, dst);

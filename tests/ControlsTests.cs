@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using VelnoRio.Lib2.Controls;
 using VelnoRio.Lib2.Controls.ValueIndicators;
@@ -76,6 +78,7 @@ namespace VelnoRio.Tests
             var items = new object[] { "a", "b", "c" };
             using (Host(ol))
             {
+                ((Button)ol.Controls["bSort"]).PerformClick(); // nothing to sort yet
                 ol.Fill(items);
                 var lb = ol.Controls.OfType<ListBox>().Single();
                 lb.SelectedIndex = 2;
@@ -85,6 +88,8 @@ namespace VelnoRio.Tests
                 Assert.Equal(new object[] { "c", "a", "b" }, items);
                 ((Button)ol.Controls["bSort"]).PerformClick();
                 Assert.Equal(new object[] { "a", "b", "c" }, items);
+                ol.Fill(new object[] { "z" }); // replaces the list
+                Assert.Equal(new object[] { "z" }, lb.Items.Cast<object>());
             }
         }
 
@@ -150,6 +155,11 @@ namespace VelnoRio.Tests
                 Assert.Equal("MM/dd/yyyy HH.mm.ss", fo.CustomDateTimeFormat);
                 Assert.Equal(-1, fo.Digits);
             }
+            // the PC's own settings, where decimals are written with a comma
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("it-IT");
+            try { Assert.NotEqual(",", new DataFormatOptions(true).DataSeparator); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]
@@ -191,6 +201,7 @@ namespace VelnoRio.Tests
             var bar = new LinearProgressBar();
             using (Host(bar))
             {
+                bar.SetValue(35); // before any limits
                 bar.SetLimits(60, 10);
                 bar.SetValue(35);
                 Assert.Equal(50, bar.pb.Value);
@@ -213,6 +224,15 @@ namespace VelnoRio.Tests
                 Assert.True(label.ShowNumericValue);
                 label.SetLevel(9, false);
                 Assert.False(label.ShowNumericValue);
+                // a level with an image and no caption shows its image
+                var red = new Bitmap(10, 10);
+                using (Graphics g = Graphics.FromImage(red)) g.Clear(Color.Red);
+                label.Text = string.Empty;
+                label.Levels[0].ImageFile = red;
+                label.SetLevel(3, false);
+                var shot = new Bitmap(200, 60);
+                label.DrawToBitmap(shot, label.ClientRectangle);
+                Assert.Equal(Color.Red.ToArgb(), shot.GetPixel(100, 40).ToArgb());
             }
         }
 
@@ -254,6 +274,11 @@ namespace VelnoRio.Tests
                     if (c is IControlBase) ((IControlBase)c).SetValue(42, DateTime.Now, false);
                     c.DrawToBitmap(new Bitmap(150, 150), c.ClientRectangle);
                 }
+                // the led under the pointer, then the grid shrinks under it and is clicked
+                leds.LedClickEvent += (s, e) => { };
+                Raise(leds, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, 140, 140, 0));
+                leds.Rows = 1;
+                Raise(leds, "OnClick", EventArgs.Empty);
             }
         }
     }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -141,6 +142,17 @@ namespace VelnoRio.Tests
                 Assert.Equal(new DateTime(2001, 2, 3), items[2].DateTime);
                 Assert.True(client.RemoteFile.Exists("list/a.txt"));
             }
+            // a Windows server's listing, read in Turkish, with a date that has its year and lies just ahead
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+            try
+            {
+                DateTime tomorrow = DateTime.Today.AddDays(1);
+                DirectoryListItem dos = DirectoryListParser.ParseDirectoryListItem(tomorrow.ToString("MM-dd-yy", CultureInfo.InvariantCulture) + "  10:00AM  <DIR>  sub");
+                Assert.Equal(DirectoryListItemType.Directory, dos.ItemType);
+                Assert.Equal(tomorrow.AddHours(10), dos.DateTime);
+            }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
 
         [Fact]

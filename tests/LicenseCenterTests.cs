@@ -99,6 +99,8 @@ namespace VelnoRio.Tests
                 {
                     foreach (ListViewItem i in Modal.Find<ListView>(f, "lvLic").Items)
                         i.Checked = ((License)i.Tag).ProductKey == key && i.Text == "ML0412";
+                    // sorts by the status column, which the rows fill only as they are exported
+                    typeof(ListView).GetMethod("OnColumnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Modal.Find<ListView>(f, "lvLic"), new object[] { new ColumnClickEventArgs(2) });
                     OkThenClose(f);
                 }, Modal.File(archive));
                 Assert.Equal(new[] { R("FormExport_ExportOK") + archive }, texts);

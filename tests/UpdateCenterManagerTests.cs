@@ -96,6 +96,11 @@ namespace VelnoRio.Tests
             Assert.Equal(UpdateStatuses.Updatable, Find(other, "TestUpdateCenter").UpdateStatus);
             Assert.Equal("2.0.0.0", Find(other, "TestUpdateCenter").AvailableVersions[1].TextVersion);
             Assert.False(other.ScheduledSearchOfUpdates());
+
+            // a product known only by a helper program whose version has two parts
+            InstalledProduct tool = new InstalledProduct();
+            tool.Processes.Add(new LinkedProcess("tool.exe", "bin", false, "1.2"));
+            Assert.True(tool.Exists);
         }
 
         [Fact]

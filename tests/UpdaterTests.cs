@@ -105,6 +105,16 @@ namespace VelnoRio.Tests
 
         static string Text(Form form, string name) { return form.Controls.Find(name, true)[0].Text; }
 
+        // Gives the answer to the message box that the action opens.
+        static void Answer(DialogResult answer, Action action)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.DialogResult = answer; };
+            timer.Start();
+            action();
+            timer.Dispose();
+        }
+
         [Fact]
         public void DownloadDialogFinishesAndAborts()
         {
@@ -118,12 +128,10 @@ namespace VelnoRio.Tests
                 big.SetLength(200000000);
             form = Show(Link("big.bin", "big.bin"), false);
             Pump(() => Text(form, "tbData").StartsWith("Downloading"));
-            // answers Yes to the dialog's question whether to abort
-            var yes = new System.Windows.Forms.Timer { Interval = 50 };
-            yes.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList()) f.DialogResult = DialogResult.Yes; };
-            yes.Start();
-            ((Button)form.Controls.Find("bAbort", true)[0]).PerformClick();
-            yes.Dispose();
+            // closing the window asks whether to abort: No keeps it open; then the button, and Yes
+            Answer(DialogResult.No, form.Close);
+            Assert.False(form.IsDisposed);
+            Answer(DialogResult.Yes, ((Button)form.Controls.Find("bAbort", true)[0]).PerformClick);
             Pump(() => Text(form, "lConnecting") == "Download aborted.");
             Assert.Equal("Close", Text(form, "bAbort"));
             Assert.True(new FileInfo(Path.Combine(local, "big.bin")).Length < 200000000);

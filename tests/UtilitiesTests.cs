@@ -42,6 +42,7 @@ namespace VelnoRio.Tests
         {
             var src = new Doc { Count = 3, Title = "a,b", Every = TimeSpan.FromMinutes(90), Day = DayOfWeek.Monday, Values = new[] { 1.5, -2 },
                 Shapes = new Shape[] { null, new Square { Size = 2, Label = "s" } }, Main = new Square { Size = 4 }, Transient = "changed" };
+            src.Squares.Add(null); // an empty slot of the list is left out
             src.Squares.Add(new Square { Label = "q", Size = 1 });
             src.ById[7] = new Square { Label = "seven" };
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xml");
@@ -137,6 +138,9 @@ namespace VelnoRio.Tests
             Assert.False(sp.IsTimeToSchedule(new DateTime(2024, 1, 1, 10, 0, 1)));
             sp.SecondsOffset = 1;
             Assert.True(sp.IsTimeToSchedule(new DateTime(2024, 1, 1, 10, 0, 1)));
+            sp.StartTime = new TimeSpan(8, 20, 0); // periods count from the start time
+            sp.EveryTime = TimeSpan.FromMinutes(30);
+            Assert.True(sp.IsTimeToSchedule(new DateTime(2024, 1, 1, 8, 50, 1)));
             sp.EnabledDays = TimeScheduler.ScheduleParams.DayOfWeekValue(DayOfWeek.Tuesday); // 2024-01-01 is a Monday
             Assert.False(sp.IsTimeToSchedule(new DateTime(2024, 1, 1, 10, 0, 1)));
 
