@@ -12,7 +12,7 @@ using Xunit;
 
 namespace VelnoRio.Tests
 {
-    // Controls of 003, created and used on a shown window (needs a DISPLAY: xvfb-run -a).
+    // Controls of VelnoRio.Lib2.Controls, created and used on a shown window (needs a DISPLAY: xvfb-run -a).
     public class ControlsTests
     {
         static Form Host(params Control[] controls)

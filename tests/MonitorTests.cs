@@ -15,7 +15,7 @@ using Xunit;
 
 namespace VelnoRio.Tests
 {
-    // The tray monitor 015 as its Main starts it: its window searches at start, then on its menu and
+    // The tray monitor as its Main starts it: its window searches at start, then on its menu and
     // schedule, over a product that the installer stand-in registers, against the stand-in service.
     [Collection("Process settings")]
     public class MonitorTests : IDisposable

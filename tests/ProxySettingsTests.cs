@@ -6,11 +6,11 @@ using Xunit;
 
 namespace VelnoRio.Tests
 {
-    // 012's proxy settings: the shared Settings dialog and the first start without a settings file.
+    // VelnoRio.SupportCenter.Communication's proxy settings: the shared Settings dialog and the first start without a settings file.
     [Collection("Licence center")]
     public class ProxySettingsTests
     {
-        // The dialog as 013 opens it: it shows the settings given; OK copies the edits into them, Cancel does not.
+        // The dialog as the update center opens it: it shows the settings given; OK copies the edits into them, Cancel does not.
         [Fact]
         public void SettingsFormOkAssignsCancelKeeps()
         {

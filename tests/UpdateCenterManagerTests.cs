@@ -10,7 +10,7 @@ using Xunit;
 
 namespace VelnoRio.Tests
 {
-    // 014 UpdateCenterManager, as 013 and 015 run it, over products that the installer stand-in
+    // UpdateCenterManager, as the update center and its monitor run it, over products that the installer stand-in
     // registers, against the stand-in update service.
     [Collection("Servers")]
     public class UpdateCenterManagerTests : IDisposable

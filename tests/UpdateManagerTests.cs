@@ -8,7 +8,7 @@ using Xunit;
 
 namespace VelnoRio.Tests
 {
-    // The version query of 007 UpdateManager, as 009 runs it, against the stand-in update service.
+    // The version query of UpdateManager, as the update dialog runs it, against the stand-in update service.
     // Tests that use the servers or change process-wide settings (the service's URL, Mono's registry) share one collection, so they don't run at once.
     [Collection("Servers")]
     public class UpdateManagerTests : IDisposable

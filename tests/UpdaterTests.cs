@@ -12,7 +12,7 @@ using RunExit = VelnoRio.Lib2.WinForm.Updater.UpdateSingleProduct.RunExit;
 
 namespace VelnoRio.Tests
 {
-    // 009's verdict and download dialog, 007's TimerManager and FtpProxyManager (needs a DISPLAY and root for port 21).
+    // The update dialog's verdict, the download dialog, TimerManager and FtpProxyManager (needs a DISPLAY and root for port 21).
     [Collection("Servers")]
     public class UpdaterTests : IDisposable
     {

@@ -1,5 +1,5 @@
 // Stand-in for the products' installers, which cannot be had. It registers each product the way
-// 011's Manager reads it (HKLM\SOFTWARE\ZENMETIX-Renririx\Products: value name = product code,
+// the licence center's Manager reads it (HKLM\SOFTWARE\ZENMETIX-Renririx\Products: value name = product code,
 // data = key name) and places the product's licence files where ApplicationPathHelper looks for
 // them (<CommonApplicationData>/ZENMETIX-Renririx/<key name>/Licenses). A licence file it writes
 // holds only a placeholder line, no key: the licence center lists, archives and copies the files.

@@ -1,5 +1,5 @@
 // Stand-in for the maker's licence web service (SOAP 1.1 WSuplfile), which cannot be had. It always
-// refuses: every DownloadFile call gets a SOAP fault naming the code asked for, so 011's DownloadForm
+// refuses: every DownloadFile call gets a SOAP fault naming the code asked for, so the licence center's DownloadForm
 // shows its download error. No code, key or setting passes it.
 // Start: mono LicenceService.exe PORT   (listens on http://127.0.0.1:PORT/).
 using System;

@@ -134,7 +134,7 @@ namespace Nevron.UI.ToolStrips
 
 namespace Nevron.UI.WinForm.Layout
 {
-    // 013's InstallForm names this namespace in a using and calls nothing in it.
+    // The update center's InstallForm names this namespace in a using and calls nothing in it.
     internal static class LayoutNamespace
     {
     }

@@ -1,6 +1,6 @@
 // Stand-in for the maker's update web service (SOAP 1.1, document/literal), which cannot be had.
 // It answers GetVersions for the products of the versions files it is given (each <Product> in them
-// is a 005 Product, read with ComplexSettings) using 005's own picker: [0] = GetLastVersion(), [1] = GetVersionToUpgrade(version).
+// is a ProductBase Product, read with ComplexSettings) using its own picker: [0] = GetLastVersion(), [1] = GetVersionToUpgrade(version).
 // Start: mono UpdateService.exe PORT VERSIONS_FILE... (listens on http://127.0.0.1:PORT/).
 using System;
 using System.Collections.Generic;

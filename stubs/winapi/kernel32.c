@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Windows host's kernel32.dll under Mono (not the real Windows API).
  * Mono maps "kernel32.dll" here through the calling assembly's .dll.config (dllmap).
- * Only the calls the project makes: 008's OSCustomVersion.GetOSVersion (run by 011's
+ * Only the calls the project makes: OSCustomVersion.GetOSVersion (run by the licence center's
  * splash step) asks GetVersionEx for the product type. It answers as Windows 7 SP1
  * workstation would, in the OSVERSIONINFOEXA layout the caller passes.
  */

@@ -355,7 +355,7 @@ namespace VelnoRio.UpdateCenter.Library
         }
 
         /// <summary>
-        /// Status from the versions (as 009's update dialog): [0] is the last version, [1] the
+        /// Status from the versions (as the update dialog, FormUpdate): [0] is the last version, [1] the
         /// free upgrade for the installed version, empty when there is none.
         /// </summary>
         private static UpdateStatuses GetStatus(InstalledProduct p)

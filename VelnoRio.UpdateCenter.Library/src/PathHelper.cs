@@ -4,7 +4,7 @@ using System.IO;
 namespace VelnoRio.UpdateCenter.Library
 {
     /// <summary>
-    /// Files and folders of the update center, in the support center folder shared with 012
+    /// Files and folders of the update center, in the support center folder shared with VelnoRio.SupportCenter.Communication
     /// (the folder the programs' ApplicationPathHelper use as well).
     /// </summary>
     public class PathHelper
