@@ -420,7 +420,7 @@ public class RemoteDirectory
 		}
 		finally
 		{
-			Ftp.TraceExit(className, "Exists", (object)exists);
+			Ftp.TraceExit(className, "Exists", exists);
 		}
 	}
 	

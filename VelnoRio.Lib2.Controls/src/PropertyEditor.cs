@@ -233,7 +233,7 @@ namespace VelnoRio.Lib2.Controls
                     else item.SubItems.Add(string.Format("{0:00}:{1:00}", (int)t.TotalHours, t.Minutes));
                     break;
             }//switch(pe.Type)
-            item.Tag = (object)pe;
+            item.Tag = pe;
             item.ImageIndex = pe.IconIndex;
             this.Items.Add(item);
         }
@@ -796,7 +796,7 @@ namespace VelnoRio.Lib2.Controls
         //Cambia un PropertyEditorItem
         public void ChangeListItem(int pos, PropertyEditorItem pe)
         {
-            this.Items[pos].Tag = (object)pe;
+            this.Items[pos].Tag = pe;
         }//ChangeListItem
 
         //Cambia il PropertyEditorListItem all'interno di un item di classe PropertyEditorItem 

@@ -297,7 +297,7 @@ namespace VelnoRio.UpdateCenter
 				installProc.Start();
 
 				installProc.WaitForExit();
-				return ( int )installProc.ExitCode;
+				return installProc.ExitCode;
 			}
 			catch ( Exception installerr )
 			{
