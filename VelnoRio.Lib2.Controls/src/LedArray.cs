@@ -144,16 +144,16 @@ namespace VelnoRio.Lib2.Controls
     }
     private int GetLedNrByPos(Point pos)
     {
-      // A zero ledSize would divide by zero below, so no led is reported.
+      // A zero ledSize would divide by zero below, and an empty grid has no led, so none is reported.
       if (ledSize == 0 || LedCount == 0)
         return -1;
       // The 2-pixel margin matches the paint origin, and each index is capped at its last cell, so
       // the slack at the right or bottom edge maps to the last led. With ledSize 20 and X 45, the
       // column is (45 - 2) / 20 = 2.
-      int cols = System.Math.Min((pos.X - 2) / ledSize, columns - 1);
-      int rows = System.Math.Min((pos.Y - 2) / ledSize, this.rows - 1);
+      int column = System.Math.Min((pos.X - 2) / ledSize, columns - 1);
+      int row = System.Math.Min((pos.Y - 2) / ledSize, rows - 1);
       // Leds are numbered row by row, the same order the paint loop uses for ledInfos.
-      return cols + columns * rows;
+      return column + columns * row;
     }
     private void LedArray_Paint(object sender, PaintEventArgs e)
     {

@@ -370,7 +370,7 @@ namespace VelnoRio.UpdateCenter
         {
             // The installer starts only after the form has closed and the manager has been
             // disposed in FormClosing. The "runas" verb asks Windows for elevation. If the user
-            // declines, Start throws.
+            // declines, Start throws and the refusal is logged.
             if (selfUpdateOnExit)
             {
                 using (Process installer = new Process())
