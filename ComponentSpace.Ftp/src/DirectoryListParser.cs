@@ -262,9 +262,9 @@ namespace ComponentSpace.Ftp
 				throw new FtpException(message, e);
 			}
 			
-			string date = items[i++];
+			string month = items[i++];
 
-			string dateWithoutTime = items[i++];
+			string day = items[i++];
 			
 			// The next item contains either the year (if time's not specified),
 			// or the time (if no year is specified).
@@ -272,11 +272,11 @@ namespace ComponentSpace.Ftp
 			string timeWithoutYear = string.Empty;
 			
 			// If the item contains a time separator it's the time, otherwise it's the year.
-			string temp = items[i];
+			string timeOrYear = items[i];
 			
 			// A colon marks a time such as "12:30", used for recent files; without one the field
 			// is a year such as "2004".
-			if (temp.Split(new char[] {unixTimeSeparator}).Length > 1)
+			if (timeOrYear.Split(new char[] {unixTimeSeparator}).Length > 1)
 			{
 				timeWithoutYear = items[i++];
 			}
@@ -288,7 +288,7 @@ namespace ComponentSpace.Ftp
 			StringBuilder dateTimeBuilder = new StringBuilder();
 			// The date text is built from the month and the day, with the year added only when it
 			// was given; a time goes into its own field instead.
-			dateTimeBuilder.AppendFormat("{0} {1}", date, dateWithoutTime);
+			dateTimeBuilder.AppendFormat("{0} {1}", month, day);
 
 			if (yearWithoutTime.Length > 0)
 			{

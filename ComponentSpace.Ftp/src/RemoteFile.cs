@@ -1244,9 +1244,9 @@ namespace ComponentSpace.Ftp
         {
             // The same rules as BeginRename apply: the operation runs on the thread pool, and the
             // default callback raises DeleteCompleted.
-            DeleteCallback renameCallback = new DeleteCallback(Delete);
+            DeleteCallback deleteCallback = new DeleteCallback(Delete);
 
-            return renameCallback.BeginInvoke(pathName, asyncCallback, stateObject);
+            return deleteCallback.BeginInvoke(pathName, asyncCallback, stateObject);
         }
 
         /// <summary>
@@ -2335,9 +2335,9 @@ namespace ComponentSpace.Ftp
         {
             // The same rules as the other Begin methods apply: the worker runs
             // GetModificationTime, and the default callback raises GetModificationTimeCompleted.
-            GetModificationTimeCallback listCallback = new GetModificationTimeCallback(GetModificationTime);
+            GetModificationTimeCallback getModificationTimeCallback = new GetModificationTimeCallback(GetModificationTime);
 
-            return listCallback.BeginInvoke(pathName, asyncCallback, stateObject);
+            return getModificationTimeCallback.BeginInvoke(pathName, asyncCallback, stateObject);
         }
 
         /// <summary>

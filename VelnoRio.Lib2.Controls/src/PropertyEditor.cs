@@ -17,7 +17,7 @@ namespace VelnoRio.Lib2.Controls
          private System.Resources.ResourceManager resources = new ResourceManager(typeof(PropertyEditor));
 
         //Usati per la dimensione dei controlli 
-        private int   chNamePercent   = 20; 
+        private int   chValuePercent   = 20; 
 
         //Messaggi di errore per i validatori
         private string intErrMsg      = string.Empty;  
@@ -893,11 +893,11 @@ namespace VelnoRio.Lib2.Controls
         [Category("Edit"), Browsable(true), Description("Dimensione percentuale seconda colonna")]
         public int ColumnValuePerCentWidth
         {
-            get { return chNamePercent; }
+            get { return chValuePercent; }
             // Resizes the columns at once, using the current width.
             set 
             { 
-                chNamePercent = value;
+                chValuePercent = value;
                 this.ResizeColumns();
             }
         }
@@ -957,7 +957,7 @@ namespace VelnoRio.Lib2.Controls
             // For example, width 500 at 20 percent gives the value column 100 and the name column
             // 500-100-40 = 360. The 40 px are left for the vertical scroll bar.
             int huge_width = this.Width;
-            this.Columns[1].Width = (int)((huge_width * ((float)chNamePercent / 100)));
+            this.Columns[1].Width = (int)((huge_width * ((float)chValuePercent / 100)));
             this.Columns[0].Width = (this.Width - this.Columns[1].Width) - 40; //Tolto 40 per vedere bene la barra di scorrimeno verticale
         }
 

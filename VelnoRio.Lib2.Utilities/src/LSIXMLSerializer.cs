@@ -614,8 +614,8 @@ namespace VelnoRio.Lib2.Utilities
 
                                                 bool isDerived = GetIsIListDerivedTypeAttributes(pi);
 
-                                                System.Collections.IDictionary list = (System.Collections.IDictionary)pi.GetValue(obj, null);
-                                                foreach (DictionaryEntry o in list)
+                                                System.Collections.IDictionary dictionary = (System.Collections.IDictionary)pi.GetValue(obj, null);
+                                                foreach (DictionaryEntry o in dictionary)
                                                 {
                                                     XmlElement f = xmlDoc.CreateElement("item");
                                                     xe.AppendChild(f);
@@ -953,8 +953,8 @@ namespace VelnoRio.Lib2.Utilities
                                                 {
                                                     pi.SetValue(obj, Activator.CreateInstance(pi.PropertyType), null);
                                                 }
-                                                System.Collections.IDictionary list = (System.Collections.IDictionary)pi.GetValue(obj, null);
-                                                list.Clear();
+                                                System.Collections.IDictionary dictionary = (System.Collections.IDictionary)pi.GetValue(obj, null);
+                                                dictionary.Clear();
                                                 Type elType = GetIListMemberType(pi);
                                                 Type dictBaseType = GetCollectionItemType(pi);
                                                 Type keyType = null;
@@ -974,7 +974,7 @@ namespace VelnoRio.Lib2.Utilities
                                                     this.Parse(o, ref data);
                                                     // A duplicate key makes Add throw, which aborts the
                                                     // rest of this dictionary.
-                                                    list.Add(localkey, data);
+                                                    dictionary.Add(localkey, data);
                                                 }
                                             }
                                             else

@@ -56,11 +56,11 @@ namespace VelnoRio.LicenseCenter
 
                     case NavigatorAction.HelpAbout:
 
-                        FrmInfo fm4 = new FrmInfo(Resources.ProductDescription);
-                        fm4.ShowDialog();
+                        FrmInfo aboutForm = new FrmInfo(Resources.ProductDescription);
+                        aboutForm.ShowDialog();
                         // ShowDialog does not dispose the form when it closes, so it is released
                         // here.
-                        fm4.Dispose();
+                        aboutForm.Dispose();
                         break;
 
                     case NavigatorAction.HelpContents:

@@ -108,13 +108,13 @@ namespace VelnoRio.UpdateCenter.Monitor
         {
             bool yncloseApp = false;
 
-            AskToCloseForm f2=new AskToCloseForm();
-            if (f2.ShowDialog()==DialogResult.OK)
+            AskToCloseForm askForm=new AskToCloseForm();
+            if (askForm.ShowDialog()==DialogResult.OK)
             {
                 yncloseApp = true;   
             }
             // A form shown with ShowDialog is not disposed when it closes, so it is disposed here.
-            f2.Dispose();
+            askForm.Dispose();
             return yncloseApp;
         }
 

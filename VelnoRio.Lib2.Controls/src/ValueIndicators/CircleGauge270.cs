@@ -35,7 +35,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 		private Color ColorAlarmOff=Color.Chartreuse, ColorAlarmOn=Color.Red;
 		private DateTime dtMin, dtMax;
 		private System.Windows.Forms.ToolTip toolTip;
-		private int oldsize;
+		private int lastFontRatio;
 		private int fontRatio=18;
         [Category("Behavior"),
          Description("If activated sound when alarm happens"),
@@ -138,13 +138,13 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 		protected override void OnPaint(System.Windows.Forms.PaintEventArgs e) {
 			int tickStart,tickLength;
 			Rectangle innerRect; 
-			float agoAngle;
+			float lowAngle;
 			// Below 50 pixels the dial is not drawn, but the border below still is.
 			if(controlRect.Width>=50) {
 				if(useAntiAlias) e.Graphics.SmoothingMode=SmoothingMode.AntiAlias;
-				// oldsize holds the ratio used for the last font. A FontRatio change only calls
+				// lastFontRatio holds the ratio used for the last font. A FontRatio change only calls
 				// Invalidate, so the font is rebuilt here.
-				if(this.fontRatio!=this.oldsize) this.RecalcFont();
+				if(this.fontRatio!=this.lastFontRatio) this.RecalcFont();
 				StringFormat format=new StringFormat();
                 format.Alignment = StringAlignment.Center;
                 format.LineAlignment = StringAlignment.Center;
@@ -186,17 +186,17 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 				}
 				if(alarmCheckType!=AlarmMode.None) {
 					innerRect.Inflate(borderOffset/3,borderOffset/3);
-					agoAngle=AngleFromValue(lowAlarm);
+					lowAngle=AngleFromValue(lowAlarm);
 					// GDI+ arc angles run clockwise from the +X axis, so a rotation angle a
 					// becomes a-90 here. The low band starts at 135 (the scale minimum) and sweeps
 					// 135+lowAngle. With low=10 on 0..100 it sweeps 27 degrees.
-					e.Graphics.DrawArc(alarmCheckType==AlarmMode.OutsideRange?this.penAlarmOn:penAlarmOff,innerRect,-45F+180F,135F+agoAngle);
+					e.Graphics.DrawArc(alarmCheckType==AlarmMode.OutsideRange?this.penAlarmOn:penAlarmOff,innerRect,-45F+180F,135F+lowAngle);
 			
 					float hiAngle = AngleFromValue(hiAlarm);
                     // The middle band runs between the two set points. Its colour is the opposite
                     // of the outer bands, so OutsideRange shows the middle as "off" and
                     // InsideRange shows it as "on".
-                    e.Graphics.DrawArc(alarmCheckType == AlarmMode.OutsideRange ? this.penAlarmOff : penAlarmOn, innerRect, agoAngle - 90F, hiAngle - agoAngle);
+                    e.Graphics.DrawArc(alarmCheckType == AlarmMode.OutsideRange ? this.penAlarmOff : penAlarmOn, innerRect, lowAngle - 90F, hiAngle - lowAngle);
                     // The high band runs from the high set point up to the scale maximum at +135
                     // degrees.
                     e.Graphics.DrawArc(alarmCheckType == AlarmMode.OutsideRange ? this.penAlarmOn : penAlarmOff, innerRect, hiAngle - 90F, 135F - hiAngle);
@@ -326,7 +326,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 			int fsize=controlRect.Width/this.fontRatio;
 			if(fsize<6) fsize=6;
 			font=new Font(this.Font.FontFamily.Name,fsize,this.Font.Style);
-			this.oldsize=this.fontRatio;
+			this.lastFontRatio=this.fontRatio;
 		}
 
 		/// <summary>
@@ -493,19 +493,19 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 			// Min and max are tracked only while the markers are visible. The tooltip is rebuilt
 			// only when one of them moves.
 			set {
-				bool flag=false;
+				bool minMaxChanged=false;
 				if(minMaxVisible) {
 					if(max<value) {
 						max=value;
                         this.dtMax = System.DateTime.Now;
-						flag=true;
+						minMaxChanged=true;
 					}
 					if(min>value) {
 						min=value;
                         this.dtMin = System.DateTime.Now;
-						flag=true;
+						minMaxChanged=true;
 					}
-					if(flag) {
+					if(minMaxChanged) {
 						StringBuilder sb=new StringBuilder(128);
 						sb.Append("Min=");
 						sb.Append(min.ToString(numericValueFormat));
@@ -522,7 +522,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators {
 				}
 				// Skips redrawing for an unchanged value, unless a min/max marker moved and needs
 				// repainting.
-				if(this.actValue==value && !flag) return;
+				if(this.actValue==value && !minMaxChanged) return;
 				actValue=value;
 				CheckAlarmCondition();
 				UpdateNumericValue();

@@ -25,7 +25,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
         private string key;
         private ToolTip toolTip;
         private ControlLevelItem curLevel;
-        private int oldsize;
+        private int lastFontRatio;
         private int dimPercSep = 70;
         private Image curImage;
         private bool isUnder = true;
@@ -81,7 +81,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
             int fontsize = ClientRectangle.Width / fontRatio;
             if (fontsize < 6) fontsize = 6;
             font = new Font(this.Font.FontFamily.Name, fontsize, this.Font.Style);
-            oldsize = fontRatio;
+            lastFontRatio = fontRatio;
         }
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -115,10 +115,10 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
             }
             if ((actTest != null && actTest != string.Empty) || this.curImage != null)
             {
-                // oldsize holds the ratio the cached font was last built with. A changed FontRatio
-                // forces a rebuild here. On the first paint oldsize is 0, so the font is always
+                // lastFontRatio holds the ratio the cached font was last built with. A changed FontRatio
+                // forces a rebuild here. On the first paint lastFontRatio is 0, so the font is always
                 // built before it is used.
-                if (fontRatio != oldsize) RecalcFont();
+                if (fontRatio != lastFontRatio) RecalcFont();
                 Rectangle rect = new Rectangle(0, 0, this.ClientRectangle.Width, ClientRectangle.Height);
                 if (this.curImage != null)
                 {
@@ -358,7 +358,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
             }
             set
             {
-                // Invalidating is enough here: the paint sees that the ratio differs from oldsize
+                // Invalidating is enough here: the paint sees that the ratio differs from lastFontRatio
                 // and rebuilds the font.
                 this.fontRatio = value;
                 Invalidate();

@@ -22,7 +22,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		private BorderStyle							borderStyle					= BorderStyle.None;
 		private Boolean									showNumericValue		= false;
 		private String									numericValueFormat;
-		private Int32                   oldsize							= 0;
+		private Int32                   lastFontRatio							= 0;
 		private Int32                   fontRatio						= 10;
 		private String									key;
 		private System.Windows.Forms.ToolTip toolTip;
@@ -97,7 +97,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			}
 
 			font = new Font(Font.FontFamily.Name, (float)fontsize ,Font.Style);
-			oldsize = fontRatio;
+			lastFontRatio = fontRatio;
 		}
 		#endregion Private Methods
    
@@ -137,7 +137,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			}
 			if((s != null) && (s != String.Empty))
 			{
-				if(fontRatio != oldsize)
+				if(fontRatio != lastFontRatio)
 				{
 					this.RecalcFont();
 				}

@@ -27,7 +27,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		private string key;
         private ToolTip toolTip;
 		private int fontRatio = 10;
-		private int oldsize = 0;
+		private int lastFontRatio = 0;
 		private DateTime vDate;
 
 		[
@@ -120,7 +120,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			this.font = new Font (Font.FontFamily.Name, fontHeight, Font.Style);
 			// Records the ratio used so OnPaint only rebuilds the font when FontRatio has changed
 			// since.
-			oldsize = fontRatio;
+			lastFontRatio = fontRatio;
 		}
 
 		private void RecalcNumericValuePosition()
@@ -161,7 +161,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			if (Text != null && Text != string.Empty)
 			{
 				// The font is rebuilt lazily here because setting FontRatio only invalidates.
-				if (fontRatio != oldsize) RecalcFont ();
+				if (fontRatio != lastFontRatio) RecalcFont ();
 				Rectangle textRectangle = new Rectangle (0, 0, ClientRectangle.Width,
 				                                         ClientRectangle.Height / 2);
 				e.Graphics.DrawString (this.Text, this.font, this.brushFullForeColor, textRectangle, stringFormat);

@@ -31,7 +31,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		private String                    onImagePath;
 		private String				            offImagePath;
 		private String						        errorImagePath;
-		private Int32                     oldsize             = 0;
+		private Int32                     lastFontRatio             = 0;
 		private Int32                     fontRatio           = 12;
 		private String										key;
 		private System.Windows.Forms.ToolTip toolTip;
@@ -174,7 +174,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 				{
 					// The font is rebuilt here only when FontRatio changed since the last rebuild;
 					// size and font changes rebuild it in their own handlers.
-					if(fontRatio != oldsize)
+					if(fontRatio != lastFontRatio)
 					{
 						this.RecalcFont();
 					}
@@ -286,7 +286,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			font = new System.Drawing.Font(this.Font.FontFamily.Name, (float)fontsize ,this.Font.Style);
 			// Recording the ratio used lets OnPaint skip rebuilding the font until FontRatio is
 			// set again.
-			oldsize = fontRatio;
+			lastFontRatio = fontRatio;
 		}
 		#endregion Private Methods
    

@@ -64,7 +64,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
         /// Compared with fontRatio in OnPaint. It holds the ratio in force when the fonts were last
         /// built, so a FontRatio change rebuilds them on the next paint.
         /// </summary>
-        private int oldsize;						// old font constraint size
+        private int lastFontRatio;						// ratio the fonts were last built with
 
         private System.ComponentModel.Container components = null;
         private String key;
@@ -241,7 +241,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
             if(v<6) v=6;
             if (u<6) u=6;
 
-			oldsize=fontRatio;
+			lastFontRatio=fontRatio;
 
             // New Font objects are made on every call. The earlier ones are not disposed here.
             font=new Font(this.Font.FontFamily.Name,(float)v,this.Font.Style);
@@ -312,7 +312,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
             {
                 // The fonts are also built in OnResize and on FontChanged. This catches a
                 // FontRatio change, because that setter only invalidates.
-                if (oldsize!=fontRatio)  RecalcFont();
+                if (lastFontRatio!=fontRatio)  RecalcFont();
                 // ridispone il sistema di riferimento dello schermo
                 e.Graphics.TranslateTransform (ClientRectangle.Width/2,ClientRectangle.Height/2);
 
@@ -531,11 +531,11 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
         /// </summary>
         private void CheckAlarmCondition()
         {
-            bool a=false;
+            bool alarm=false;
 
             if (error)
             {
-                a=true;
+                alarm=true;
             }
             else
             {
@@ -544,15 +544,15 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
                     case AlarmMode.InsideRange:
                         // The bounds are strict: a value equal to a set point counts as outside
                         // for InsideRange and as inside for OutsideRange.
-                        if (actValue>lowAlarm && actValue<hiAlarm) a=true;
+                        if (actValue>lowAlarm && actValue<hiAlarm) alarm=true;
                         break;
                     case AlarmMode.OutsideRange:
-                        if (actValue<lowAlarm || actValue>hiAlarm) a=true;
+                        if (actValue<lowAlarm || actValue>hiAlarm) alarm=true;
                         break;
                 }
             }
             
-            numericValue.Alarm=a;
+            numericValue.Alarm=alarm;
         }
 
         private void CreateForeColorObjects()
@@ -758,7 +758,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
         public int FontRatio
         {
             get { return fontRatio; }
-            // The fonts are not rebuilt here. OnPaint notices the change through oldsize. A value
+            // The fonts are not rebuilt here. OnPaint notices the change through lastFontRatio. A value
             // of 0 is reset to 18 in RecalcFont.
             set { fontRatio = value; Invalidate(); }
         }

@@ -64,7 +64,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		bool drawFlat;
 		private string key = "";
 		private bool isToolTip = false;
-		private int oldsize = 0;
+		private int lastFontRatio = 0;
 		private ToolTip toolTip;
 		#endregion
 
@@ -161,7 +161,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 				labFointHeight = 6;
 			}
 			
-			this.oldsize = this.fontRatio;
+			this.lastFontRatio = this.fontRatio;
 
             font = new Font(this.Font.FontFamily.Name, fontHeight, this.Font.Style);
 			labFont = new Font(this.Font.FontFamily.Name, labFointHeight, this.Font.Style);
@@ -196,7 +196,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 				StringFormat sf = new StringFormat();
 				sf.Alignment = StringAlignment.Center;
 				sf.LineAlignment = StringAlignment.Center;
-				if (fontRatio != oldsize)
+				if (fontRatio != lastFontRatio)
 				{
 					RecalcFont();
 				}
