@@ -226,7 +226,7 @@ namespace VelnoRio.Lib2.Controls
                     break;
                 case PropertyEditorItem.BaseType.TimeSpanInput:
                     PropertyEditoTimeSpanItem ts = (PropertyEditoTimeSpanItem)pe.Value;
-                    TimeSpan t = (TimeSpan)ts.Val;
+                    TimeSpan t = ts.Val;
                     // Hours come from TotalHours, so they are not wrapped at 24. For example, 1
                     // day 2 h 5 min 9 s shows as "26:05:09", or "26:05" without seconds.
                     if(ts.SecondsVisible) item.SubItems.Add(string.Format("{0:00}:{1:00}:{2:00}", (int)t.TotalHours, t.Minutes, t.Seconds));

@@ -163,7 +163,7 @@ namespace VelnoRio.Lib2.Utilities
         /// <returns>Valore codificato Gray</returns>
         public static uint ToGray(uint Val)
         {
-            return (uint)(Val ^ (Val / 2));
+            return Val ^ (Val / 2);
         }
 
         /// <summary>
@@ -232,13 +232,11 @@ namespace VelnoRio.Lib2.Utilities
         {
             if (str == null || str == string.Empty)
             {
-                Exception ex = new ArgumentNullException();
-                throw (ex);
+                throw new ArgumentNullException();
             }
             if (str.Length < 3)
             {
-                Exception ex = new System.ArgumentOutOfRangeException();
-                throw (ex);
+                throw new System.ArgumentOutOfRangeException();
             }
             int len = (str.Length + 1) / 4;
             byte[] ba = new byte[len];
@@ -256,8 +254,7 @@ namespace VelnoRio.Lib2.Utilities
         {
             if (ba == null || ba.Length == 0)
             {
-                Exception ex = new ArgumentNullException();
-                throw (ex);
+                throw new ArgumentNullException();
             }
             StringBuilder sb = new StringBuilder(3 * ba.Length);
             bool bFirst = true;
@@ -338,8 +335,7 @@ namespace VelnoRio.Lib2.Utilities
             m = r.Match(EntireString);
             if (m.Success)
             {
-                string ValAttr = m.Groups["Value"].Value;
-                return ValAttr;
+                return m.Groups["Value"].Value;
             }
             else
                 return string.Empty;
@@ -354,8 +350,7 @@ namespace VelnoRio.Lib2.Utilities
             m = r.Match(EntireString);
             if (m.Success)
             {
-                string ValAttr = m.Groups["Value"].Value;
-                return ValAttr;
+                return m.Groups["Value"].Value;
             }
             else
                 return string.Empty;

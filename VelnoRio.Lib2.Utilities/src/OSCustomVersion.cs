@@ -248,7 +248,7 @@ namespace VelnoRio.Lib2.Utilities
                 {
                     // The delegate signature has to match IsWow64Process(HANDLE, PBOOL). A
                     // delegate bool marshals as the 4-byte Win32 BOOL.
-                    return (IsWow64ProcessDelegate)Marshal.GetDelegateForFunctionPointer((IntPtr)fnPtr, typeof(IsWow64ProcessDelegate));
+                    return (IsWow64ProcessDelegate)Marshal.GetDelegateForFunctionPointer(fnPtr, typeof(IsWow64ProcessDelegate));
                 }
             }
 

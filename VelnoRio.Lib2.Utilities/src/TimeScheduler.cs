@@ -77,7 +77,7 @@ namespace VelnoRio.Lib2.Utilities
 
             public static int DayOfWeekValue(DayOfWeek dayOfWeek)
             {
-                return (int)1 << (int)dayOfWeek;
+                return 1 << (int)dayOfWeek;
             }
 
             public static int AllDaysValue
