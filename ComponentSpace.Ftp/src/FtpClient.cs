@@ -283,7 +283,7 @@ namespace ComponentSpace.Ftp
 				Ftp.TraceEntry(className, "Connect", serverAddress);
 				// Port 21 is the standard FTP control port. The anonymous overload uses the fixed
 				// user name and password constants.
-				Connect(serverAddress, 21, anonymousUserName, anonymousPassword);
+				Connect(serverAddress, FtpCommandConnection.defaultCommandPort, anonymousUserName, anonymousPassword);
 			}
 			catch (Exception exception)
 			{
@@ -309,7 +309,7 @@ namespace ComponentSpace.Ftp
 			{
 				// The password is passed to the trace as null so it never appears in trace output.
 				Ftp.TraceEntry(className, "Connect", serverAddress, userName, null);
-				Connect(serverAddress, 21, userName, password);
+				Connect(serverAddress, FtpCommandConnection.defaultCommandPort, userName, password);
 			}
 			catch (Exception exception)
 			{
@@ -559,9 +559,10 @@ namespace ComponentSpace.Ftp
 
 				if (!ftpCommandReply.IsPositiveCompletionReply())
 				{
-					// Check for a warning that there's no previous command. The abort command
-					// will have succeeded.
-					if (ftpCommandReply.ReplyCode == 426)
+					// A 426 reply reports the aborted transfer. The completion reply that follows
+					// goes to the transfer, which still waits for its own reply, so the abort has
+					// succeeded.
+					if (ftpCommandReply.ReplyCode == FtpCommandReply.transferAbortedReplyCode)
 					{
 						return;
 					}
@@ -770,7 +771,7 @@ namespace ComponentSpace.Ftp
 			// then not raised. Delegate BeginInvoke runs the synchronous Connect on a thread-pool
 			// thread. All operations share one command connection and nothing here serializes
 			// them, so start one at a time.
-			return BeginConnect(serverAddress, 21, anonymousUserName, anonymousPassword);
+			return BeginConnect(serverAddress, FtpCommandConnection.defaultCommandPort, anonymousUserName, anonymousPassword);
 		}
 
 		/// <summary>
@@ -783,7 +784,7 @@ namespace ComponentSpace.Ftp
 		/// <returns>An IAsyncResult that represents the asynchronous operation.</returns>
 		public IAsyncResult BeginConnect(string serverAddress, string userName, string password)
 		{
-			return BeginConnect(serverAddress, 21, userName, password);
+			return BeginConnect(serverAddress, FtpCommandConnection.defaultCommandPort, userName, password);
 		}
 
 		/// <summary>
@@ -798,7 +799,7 @@ namespace ComponentSpace.Ftp
 		public IAsyncResult BeginConnect(string serverAddress, string userName, string password,
 			object stateObject)
 		{
-			return BeginConnect(serverAddress, 21, userName, password, stateObject);
+			return BeginConnect(serverAddress, FtpCommandConnection.defaultCommandPort, userName, password, stateObject);
 		}
 
 		/// <summary>
@@ -814,7 +815,7 @@ namespace ComponentSpace.Ftp
 		public IAsyncResult BeginConnect(string serverAddress, string userName, string password,
 			object stateObject, AsyncCallback asyncCallback)
 		{
-			return BeginConnect(serverAddress, 21, userName, password, stateObject, asyncCallback);
+			return BeginConnect(serverAddress, FtpCommandConnection.defaultCommandPort, userName, password, stateObject, asyncCallback);
 		}
 
 		/// <summary>

@@ -57,7 +57,7 @@ namespace VelnoRio.Lib2.Math
         public static double KelvinTemperature(double CelsiusTemperature)
         {
             // The offset used is 273.16, not 273.15.
-            return CelsiusTemperature + 273.16;
+            return CelsiusTemperature + NumericConstants.ZeroKelvin;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace VelnoRio.Lib2.Math
         /// <returns></returns>
         public static double CelsiusTemperature(double KelvinTemperature)
         {
-            return KelvinTemperature - 273.16;
+            return KelvinTemperature - NumericConstants.ZeroKelvin;
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace VelnoRio.Lib2.Utilities
 	public struct DateTimeSec
 	{
 		// La data di partenza, in questo caso il 01-01-1990 0.00.00
-		private static DateTime startDT = new DateTime(1990, 01, 01);
+		private static DateTime startDT = new DateTime(StartYear, 1, 1);
 		private const ushort StartYear = 1990;
 
 		private uint seconds;

@@ -105,24 +105,24 @@ namespace VelnoRio.UpdateCenter
                                                     item.SubItems.Add(Properties.Resources.NecessaryEnum);
                                                     break;
                                             }
-											item.ImageIndex = 0;
+											item.ImageIndex = (int)UpdatesForm.IconIndexes.ToUpdate;
                                             item.SubItems[ 1 ].ForeColor = System.Drawing.Color.Red;
 											break;
 										}
-										item.ImageIndex = 2;
+										item.ImageIndex = (int)UpdatesForm.IconIndexes.Error;
 										break;
 									case UpdateStatuses.NotUpdatable:
-										item.ImageIndex = 3;
+										item.ImageIndex = (int)UpdatesForm.IconIndexes.NotUpdatable;
 										if ( !p.AvailableVersions[ 0 ].IsEmpty )
 										{
 											item.SubItems.Add( p.AvailableVersions[ 0 ].ReleaseVersion.ToString() );
 										}
 										break;
 									case UpdateStatuses.Error:
-										item.ImageIndex = 2;
+										item.ImageIndex = (int)UpdatesForm.IconIndexes.Error;
 										break;
 									default:
-										item.ImageIndex = 1;
+										item.ImageIndex = (int)UpdatesForm.IconIndexes.Updated;
 										break;
 								}
 							}
@@ -130,14 +130,14 @@ namespace VelnoRio.UpdateCenter
 							{
 								p.UpdateStatus = UpdateStatuses.Error;
 								p.ErrorMessage = Properties.Resources.Uninstalled;
-								item.ImageIndex = 2;
+								item.ImageIndex = (int)UpdatesForm.IconIndexes.Error;
 							}
 						}
 						catch ( Exception ex )
 						{
 							p.UpdateStatus = UpdateStatuses.Error;
 							p.ErrorMessage = ex.Message;
-							item.ImageIndex = 2;
+							item.ImageIndex = (int)UpdatesForm.IconIndexes.Error;
 						}
 						finally
 						{

@@ -269,7 +269,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 			points[2] = new Point (0, (int) (-roseWidth/2 + Speed*roseWidth/2/speedMax));
 			// The needle is only filled above calm speed and with no error on either value;
 			// otherwise just its outline is drawn.
-			if (Speed>=speedCalm && valueInfos[0].Error==false && valueInfos[1].Error==false)
+			if (Speed>=speedCalm && valueInfos[(int) ValueOrder.Direction].Error==false && valueInfos[(int) ValueOrder.Speed].Error==false)
 				g.FillPolygon (IsSpeedInAlarm()?this.brushAlarm:brushNoAlarm, points);
 			g.DrawPolygon (this.penBlack3P, points);
 			g.ResetTransform();
@@ -428,21 +428,21 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 
 		private void UpdateNumericDirectionValue()
 		{
-			directionDisplay.Text = valueInfos[0].Error ? "Err" : valueInfos[0].Value.ToString ("000");
-			directionDisplay.Alarm = valueInfos[0].Error;
+			directionDisplay.Text = valueInfos[(int) ValueOrder.Direction].Error ? "Err" : valueInfos[(int) ValueOrder.Direction].Value.ToString ("000");
+			directionDisplay.Alarm = valueInfos[(int) ValueOrder.Direction].Error;
 		}
 
 		private void UpdateNumericSpeedValue()
 		{
-			speedDisplay.Text = valueInfos[1].Error ? "Err" : valueInfos[1].Value.ToString ("00.0");
-			speedDisplay.Alarm = IsSpeedInAlarm () || valueInfos[1].Error;
+			speedDisplay.Text = valueInfos[(int) ValueOrder.Speed].Error ? "Err" : valueInfos[(int) ValueOrder.Speed].Value.ToString ("00.0");
+			speedDisplay.Alarm = IsSpeedInAlarm () || valueInfos[(int) ValueOrder.Speed].Error;
 		}
 
 		private bool IsSpeedInAlarm ()
 		{
 			// Alarm is strictly above speedAlarm, while the fading traces turn to the alarm colour
 			// at speeds equal to it as well.
-			return speedAlarm>0 && valueInfos[1].Value>speedAlarm;
+			return speedAlarm>0 && valueInfos[(int) ValueOrder.Speed].Value>speedAlarm;
 		}
 
 		protected override void OnMouseHover(EventArgs e)
@@ -991,7 +991,7 @@ namespace VelnoRio.Lib2.Controls.ValueIndicators
 		{
 			// Exactly two sources are required, one for direction and one for speed, in ValueOrder
 			// order.
-			if (index == null || key == null || index.Length == 0 || index.Length != key.Length || index.Length != 2)
+			if (index == null || key == null || index.Length == 0 || index.Length != key.Length || index.Length != nrValues)
 				throw new ArgumentOutOfRangeException ("SetArrayDataSources", nrValues, "Value must be between 0 and 1");
 			else
 				for (int i=0;i<index.Length;i++) dataSources[i] = key[i];
