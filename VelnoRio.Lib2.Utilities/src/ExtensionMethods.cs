@@ -265,9 +265,9 @@ namespace VelnoRio.Lib2.Utilities
             }
 
             // A zero flag value always tests true, because (x & 0) == 0.
-            ulong num = Convert.ToUInt64(value);
-            ulong num2 = Convert.ToUInt64(variable);
-            return (num2 & num) == num;
+            ulong flagBits = Convert.ToUInt64(value);
+            ulong variableBits = Convert.ToUInt64(variable);
+            return (variableBits & flagBits) == flagBits;
         } 
         #endregion
 
