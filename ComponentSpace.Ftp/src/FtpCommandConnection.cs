@@ -224,28 +224,10 @@ namespace ComponentSpace.Ftp
 
 			try
 			{
-				IPAddress ip = null;
-
-				try
-				{
-					// A literal IP address is used as is. Otherwise the first IPv4 address DNS
-					// returns is taken, or the first address if none is IPv4. The lookup runs even
-					// when a proxy is configured, and its failure aborts the connect.
-					ip = IPAddress.Parse(serverAddress);
-				}
-				catch(System.FormatException)
-				{
-					IPHostEntry hostEntry = Dns.GetHostEntry(serverAddress);
-					ip = hostEntry.AddressList[0];
-					foreach (IPAddress address in hostEntry.AddressList)
-					{
-						if (address.AddressFamily == AddressFamily.InterNetwork)
-						{
-							ip = address;
-							break;
-						}
-					}
-				}
+				// A literal IP address is used as is. Otherwise the first IPv4 address DNS
+				// returns is taken, or the first address if none is IPv4. The lookup runs even
+				// when a proxy is configured, and its failure aborts the connect.
+				IPAddress ip = Proxy.Proxy.ResolveAddress(serverAddress);
 
 				// Check if already connected.
 				Disconnect();
