@@ -141,6 +141,7 @@ namespace VelnoRio.Tests
                 Assert.Equal(3, items[2].Size);
                 Assert.Equal(new DateTime(2001, 2, 3), items[2].DateTime);
                 Assert.True(client.RemoteFile.Exists("list/a.txt"));
+                Assert.EndsWith("a.txt", client.RemoteFile.EndList(client.RemoteFile.BeginList("list/a.txt")).Trim());
             }
             // a Windows server's listing, read in Turkish, with a date that has its year and lies just ahead
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;

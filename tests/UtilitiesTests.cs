@@ -75,8 +75,9 @@ namespace VelnoRio.Tests
         }
 
         [Fact]
-        public void CountOnBitsOfANegativeValue()
+        public void CountOnBitsAndBaseOfANegativeValue()
         {
+            Assert.Equal("-1A", Conversion.DecBase2AnyBase(-26, 16));
             int count = 0;
             var counting = new Thread(() => count = Conversion.CountOnBits(-1)) { IsBackground = true };
             counting.Start();
@@ -93,6 +94,8 @@ namespace VelnoRio.Tests
             q.Enqueue(new byte[] { 7, 8, 9, 10, 11 });
             q.Enqueue(new byte[] { 12, 13, 14 }); // passes the read index without crossing the end
             Assert.Equal(new byte[] { 8, 9, 10, 11, 12, 13, 14 }, q.Dequeue(100));
+            q.Enqueue(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }); // as long as the buffer: back at its start
+            Assert.Equal(new byte[] { 2, 3, 4, 5, 6, 7, 8 }, q.Dequeue(100));
         }
 
         [Fact]

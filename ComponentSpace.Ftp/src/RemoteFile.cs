@@ -2288,8 +2288,7 @@ namespace ComponentSpace.Ftp
         /// <param name="asyncCallback">The asynchronous callback</param>
         public IAsyncResult BeginList(string pathName, object stateObject, AsyncCallback asyncCallback)
         {
-            // The listing runs on a worker thread. The text is available only through the
-            // delegate's EndInvoke.
+            // The listing runs on a worker thread. EndList gives back its text.
             ListCallback listCallback = new ListCallback(List);
 
             return listCallback.BeginInvoke(pathName, asyncCallback, stateObject);
@@ -2299,11 +2298,11 @@ namespace ComponentSpace.Ftp
         /// Asynchronously retrieve a detailed list for a remote file.
         /// </summary>
         /// <param name="asyncResult">The asynchronous result.</param>
-        public void EndList(IAsyncResult asyncResult)
+        public string EndList(IAsyncResult asyncResult)
         {
             ListCallback listCallback = (ListCallback)((AsyncResult)asyncResult).AsyncDelegate;
 
-            listCallback.EndInvoke(asyncResult);
+            return listCallback.EndInvoke(asyncResult);
         }
 
         /// <summary>

@@ -305,16 +305,17 @@ namespace VelnoRio.Lib2.Utilities
         public static string DecBase2AnyBase(int DecNumber, short DestBase)
         {
             int rem;
+            string sign = DecNumber < 0 ? "-" : string.Empty;
             StringBuilder builder = new StringBuilder();
             if (DestBase < 2 || DestBase > 36)
                 throw new ArgumentOutOfRangeException("DestBase", DestBase, "Base must be in range 2-36");
             do
             {
-                rem = DecNumber % DestBase;
+                rem = Math.Abs(DecNumber % DestBase);
                 DecNumber /= DestBase;
                 builder.Insert(0, @"0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ".Substring(rem, 1));
-            } while (DecNumber > 0);
-            return builder.ToString();
+            } while (DecNumber != 0);
+            return sign + builder.ToString();
         }
 
         /// <summary>

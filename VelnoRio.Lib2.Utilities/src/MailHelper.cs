@@ -214,9 +214,9 @@ namespace VelnoRio.Lib2.Utilities
         [Obsolete("METODO OBSOLETO: USARE NUOVO SMTP CON ID E PSW", false)]
         public static bool SendMailMessage(MailMessage mail, string host)
         {
-            // Port 25 and a timeout of 200; SmtpClient.Timeout is in milliseconds, so 200 is a
-            // fifth of a second.
-            return SendMailMessage(mail, host, 25, 200);
+            // Port 25 and SmtpClient's own timeout of 100 seconds, in milliseconds: it covers the
+            // whole send.
+            return SendMailMessage(mail, host, 25, 100000);
         }
         /// <summary>
         /// Send the mail. Has no authentication, only with old methods
@@ -224,7 +224,7 @@ namespace VelnoRio.Lib2.Utilities
         /// <param name="mail">MailMessage object</param>
         /// <param name="host">SMTP host</param>
         /// <param name="hostport">SMTP host port (default = 25)</param>
-        /// <param name="timeout">Connect Timeout (default = 200)</param>
+        /// <param name="timeout">Timeout of the whole send in milliseconds (default = 100000)</param>
         [Obsolete("METODO OBSOLETO: USARE NUOVO SMTP CON ID E PSW", false)]
         public static bool SendMailMessage(MailMessage mail, string host, int hostport, int timeout)
         {
@@ -258,7 +258,7 @@ namespace VelnoRio.Lib2.Utilities
         /// <param name="hostport">SMTP host port (default = 25)</param>
         /// <param name="id">Id del mail di chi invia</param>
         /// <param name="psw">Password del id</param>
-        /// <param name="timeout">Connect Timeout (default = 200)</param>
+        /// <param name="timeout">Timeout of the whole send in milliseconds (default = 100000)</param>
         public static bool SendMailMessage(MailMessage mail, string host, int hostport, string id, string psw, int timeout)
         {
             try
